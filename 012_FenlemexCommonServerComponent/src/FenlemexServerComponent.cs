@@ -1405,11 +1405,6 @@ namespace Fenlemex.Common.Server.Component
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexLFExciterObjectChanged);
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexTagObjectChanged);
 
-                if (_errorHandler != null)
-                {
-                    _errorHandler = null;
-                }
-
                 foreach (UDPState udpState in _uDPReceiveThreads.Values)
                 {
                     udpState.Dispose();

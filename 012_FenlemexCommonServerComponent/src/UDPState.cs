@@ -3,9 +3,9 @@ using System.Threading;
 
 using System.Net;
 using System.Net.Sockets;
-using Fenlemex.Common.Objects;
+using BRAVEBEX.Enterprise.Fenlemex.Common.Objects;
 using LanneDex.CrossFire.Common.Core;
-using BRAVEBEX.Intrusion.Common.IJournalProxy;
+using BRAVEBEX.Intrusion.Common.IjournalProxy;
 
 using LanneDex.CrossFire.Common.DataServiceLayer;
 using Fenlemex.Common.Definitions;
