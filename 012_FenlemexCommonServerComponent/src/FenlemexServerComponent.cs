@@ -388,6 +388,7 @@ namespace Fenlemex.Common.Server.Component
                 foreach (string objectType in objectTypes)
                 {
                     Type type = TypeManager.Instance[objectType];
+                    if (type.Namespace == "LanneDex.NextGen.Fenlemex.Common.Objects") type = type.BaseType;
 
                     if (objectKey != null)
                     {

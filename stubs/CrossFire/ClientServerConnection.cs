@@ -1,6 +1,7 @@
 // Stand-in for the platform's server connection (LanneDex.CrossFire.Common.ClientInterfaceLayer):
-// an in-process object store kept in an XML file, with change callbacks and service requests
-// routed to registered providers. Not the platform's code; written from its callers here.
+// an in-process object store kept in an XML file, with change callbacks, the status proxy run on the
+// objects read, and service requests routed to registered providers.
+// Not the platform's code; written from its callers here.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -140,11 +141,15 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
 
         public object FindObject(ObjectKey objectKey)
         {
+            DataServiceObject dataServiceObject;
             lock (_lock)
             {
                 Dictionary<string, object> record;
-                return objectKey != null && _records.TryGetValue(objectKey, out record) ? Read(objectKey, record) : null;
+                dataServiceObject = objectKey != null && _records.TryGetValue(objectKey, out record) ? Read(objectKey, record) : null;
             }
+
+            FillProxyValues(dataServiceObject == null ? new DataServiceObject[0] : new[] { dataServiceObject });
+            return dataServiceObject;
         }
 
         /// <summary>
@@ -160,15 +165,19 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
                 .Where(name => name.Length > 0)
                 .ToArray();
 
+            DataServiceCollection collection;
             lock (_lock)
             {
-                return new DataServiceCollection(_records
+                collection = new DataServiceCollection(_records
                     .Where(r => type.IsAssignableFrom(r.Key.ClassType)
                         && names.Select((name, i) => Equals(r.Value.ContainsKey(name) ? r.Value[name] : null, values[i])).All(match => match))
                     .OrderBy(r => (int)r.Value["ObjectID"])
                     .Select(r => Read(r.Key, r.Value))
                     .ToList());
             }
+
+            FillProxyValues(collection);
+            return collection;
         }
 
         public object FindCollection(Type type, string whereClause, object[] args, object sortOrder, CollectionOptions options)
@@ -247,6 +256,24 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
             dataServiceObject.State = ObjectState.Existing;
             dataServiceObject.RunInitialize(true);
             return dataServiceObject;
+        }
+
+        /// <summary>
+        /// Calls the private static method that a class's [RemoteServiceRequestProxyObject] names with
+        /// the objects read of that class, asking for all properties. The CoreDSOs wrap the objects
+        /// themselves, so the non-persistent values the provider sets on them are on the objects returned.
+        /// </summary>
+        private static void FillProxyValues(IEnumerable<DataServiceObject> objects)
+        {
+            foreach (IGrouping<Type, DataServiceObject> group in objects.GroupBy(o => o.GetType()).ToList())
+            {
+                RemoteServiceRequestProxyObjectAttribute attribute = (RemoteServiceRequestProxyObjectAttribute)Attribute.GetCustomAttribute(group.Key, typeof(RemoteServiceRequestProxyObjectAttribute), false);
+                if (attribute != null)
+                {
+                    group.Key.GetMethod(attribute.MethodName, BindingFlags.NonPublic | BindingFlags.Static)
+                        .Invoke(null, new object[] { group.Select(o => new CoreDSO(o)).ToList(), new List<string>(), false });
+                }
+            }
         }
 
         private void Raise(DataServiceObject sender, EventArgs eventArgs)
