@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using BRAVEBEX.Enterprise.Common.BaseServerComponent;
 using LanneDex.CrossFire.Common.DataServiceLayer;
 
 namespace LanneDex.CrossFire.Common.ClientInterfaceLayer

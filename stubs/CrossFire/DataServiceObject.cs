@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using BRAVEBEX.Enterprise.Common.BaseServerComponent;
 using LanneDex.CrossFire.Common.Core;
 
 namespace LanneDex.CrossFire.Common.DataServiceLayer
@@ -178,6 +179,11 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
             get { return _dataServiceObject.ObjectKey; }
         }
 
+        public string TypeFullName
+        {
+            get { return _dataServiceObject.GetType().FullName; }
+        }
+
         public Guid ContextId { get; set; }
 
         public DataServiceObject ToDataServiceObject()
@@ -278,22 +284,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         {
             get { return Exception == null; }
         }
-    }
-
-    public class PropertyChangedEventArgs : EventArgs
-    {
-        public PropertyChangedEventArgs(string property, object oldValue, object newValue)
-        {
-            Property = property;
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public string Property { get; private set; }
-
-        public object OldValue { get; private set; }
-
-        public object NewValue { get; private set; }
     }
 
     public class ObjectCreatedEventArgs : EventArgs
@@ -409,5 +399,26 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         public RemoteServiceRequestProviderAttribute(string providerId)
         {
         }
+    }
+}
+
+// The server component names this type beside the data layer's namespaces; it is kept out of them so
+// that clients importing them and System.ComponentModel still mean the latter's PropertyChangedEventArgs.
+namespace BRAVEBEX.Enterprise.Common.BaseServerComponent
+{
+    public class PropertyChangedEventArgs : EventArgs
+    {
+        public PropertyChangedEventArgs(string property, object oldValue, object newValue)
+        {
+            Property = property;
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public string Property { get; private set; }
+
+        public object OldValue { get; private set; }
+
+        public object NewValue { get; private set; }
     }
 }
