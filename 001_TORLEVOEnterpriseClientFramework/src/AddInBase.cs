@@ -14,11 +14,11 @@ using System.Collections.ObjectModel;
 using System.AddIn;
 using System.Security.Permissions;
 
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using DimeBrain;
 using TORLEVO.Enterprise.Client.Framework.Contracts;
 using TORLEVO.Enterprise.Client.Framework.Interfaces;
-using TORLEVO.Enterprise.Client.Framework.Utilities;
+using static TORLEVO.Enterprise.Client.Framework.Utilities;
 
 namespace TORLEVO.Enterprise.Client.Framework.AddIn
 {
@@ -380,13 +380,15 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
             string guiId = GetUniqueGuiId(InstanceId + "." + guiVerb);
 
             DataTable guiSource = uinames.Tables["Args"];
-            // The first row whose Verb is "*" or equals guiVerb, and whose class can be created,
-            // wins. Rows with an empty Class are skipped with a warning. The base UITypeNames has
-            // no rows, so GetUI returns null unless a subclass adds them.
+            // The first row whose Verb is "*" or equals guiVerb, whose Type equals the "Datatype"
+            // in guiArgs (when given), and whose class can be created, wins. Rows with an empty
+            // Class are skipped with a warning. The base UITypeNames has no rows, so GetUI returns
+            // null unless a subclass adds them.
             for (int i = 0; i < guiSource.Rows.Count; i++)
             {
                 string guiSourceVerb = Utilities.GetArgValue(guiSource, i, "Verb", "");
-                if ((guiSourceVerb == "*") || (guiSourceVerb == guiVerb))
+                string guiSourceType = Utilities.GetArgValue(guiSource, i, "Type", "");
+                if (((guiSourceVerb == "*") || (guiSourceVerb == guiVerb)) && (guiSourceType == Utilities.GetArgValue(guiArgs, "Datatype", guiSourceType)))
                 {
                     string guiSourceClass = Utilities.GetArgValue(guiSource, i, "Class", "");
                     if (string.IsNullOrEmpty(guiSourceClass))
@@ -398,6 +400,14 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                         // CreateInstance looks only in the derived assembly and needs the full
                         // type name. When it returns null, the search goes on to the next row.
                         object obj = DerivedAssembly.CreateInstance(guiSourceClass);
+                        // A ribbon add-in is started here; its ribbon is the UI handed on.
+                        TORLEVO.Enterprise.Client.Core.DsoSupport.IRibbonAddin ribbonAddin = obj as TORLEVO.Enterprise.Client.Core.DsoSupport.IRibbonAddin;
+                        if (null != ribbonAddin)
+                        {
+                            ((ISystemClient)obj).Initialize(this, guiId, guiArgs);
+                            bindings = ribbonAddin.bindings;
+                            obj = RibbonElement = ribbonAddin.RibbonElement as Ribbon;
+                        }
                         if (null != obj)
                         {
                             FrameworkElement el = obj as FrameworkElement;
@@ -1178,13 +1188,13 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
             if (_shuttingDown)
                 return null;
 
-            // An empty guiType matches this add-in. Otherwise it must equal the assembly name or
-            // AddInName.
+            // An empty guiType matches this add-in, and so do the assembly name and AddInName.
+            // Any other guiType is the data type of the UI (the Type of a UITypeNames row).
             if ((!string.IsNullOrEmpty(guiType))
                 && (guiType != DerivedAssembly.GetName().Name)
                 && (guiType != AddInName)
                 )
-                return null;
+                Utilities.SetArgValue(ref guiArgs, "Datatype", guiType);
 
             object retval = GetUI(guiVerb, guiArgs);
 

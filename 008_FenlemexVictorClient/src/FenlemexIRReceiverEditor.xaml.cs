@@ -258,7 +258,7 @@ namespace Fenlemex.Victor.Client
         /// </summary>
         /// <param name="doc">Original document</param>
         /// <returns>Updated document</returns>
-        public IXPathNavigable Serializing(IXPathNavigable doc)
+        public override IXPathNavigable Serialize(IXPathNavigable doc)
         {
             // Writes the receiver's identifier as the DataObject argument under the Args node,
             // which Initialize later reads through its comma branch. If no Args node exists,

@@ -276,7 +276,7 @@ namespace Fenlemex.Victor.Client
         /// </summary>
         /// <param name="doc">XmlDocument passed.</param>
         /// <returns>An IXPathNavigatable representing the state for this element instance.</returns>
-        public System.Xml.XPath.IXPathNavigable Serializing(System.Xml.XPath.IXPathNavigable doc)
+        public override System.Xml.XPath.IXPathNavigable Serialize(System.Xml.XPath.IXPathNavigable doc)
         {
             System.Xml.XPath.XPathNavigator nav = doc.CreateNavigator();
             // The identifier is written into the Args element under the document's root. If there

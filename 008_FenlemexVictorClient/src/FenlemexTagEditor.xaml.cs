@@ -272,7 +272,7 @@ namespace Fenlemex.Victor.Client
         /// </summary>
         /// <param name="doc">XmlDocument passed.</param>
         /// <returns>An IXPathNavigatable representing the state for this element instance.</returns>
-        public System.Xml.XPath.IXPathNavigable Serializing(System.Xml.XPath.IXPathNavigable doc)
+        public override System.Xml.XPath.IXPathNavigable Serialize(System.Xml.XPath.IXPathNavigable doc)
         {
             System.Xml.XPath.XPathNavigator nav = doc.CreateNavigator();
             // Writes target the Args element under the root. Without one, nothing is saved and the

@@ -8,7 +8,7 @@ using Fenlemex.Victor.Objects;
 using TORLEVO.Enterprise.Client.Core.DsoSupport;
 using TORLEVO.Enterprise.Client.Core.Misc;
 using TORLEVO.Enterprise.Client.Framework.Interfaces;
-using Microsoft.Windows.Controls.Ribbon;
+using System.Windows.Controls.Ribbon;
 using TORLEVO.Enterprise.Client.Framework;
 
 namespace Fenlemex.Victor.Client
