@@ -136,7 +136,7 @@ namespace Fenlemex.CCure.Client
                 {
                     Int32.Parse(textBoxPortNumber.Text);
                 }
-                catch (FormatException)
+                catch (Exception)
                 {
                     // Any non-empty text that does not parse as an Int32 is replaced whole, so
                     // "77a" becomes "7777". Setting Text raises TextChanged again, but "7777"

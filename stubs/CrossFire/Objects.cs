@@ -116,7 +116,7 @@ namespace LanneDex.CrossFire.Common.Objects
 
     /// <summary>An action configured for a source object, found by SourceID and SourceType.</summary>
     [PersistentClass("ActionItem", false)]
-    public class ActionItem : DataServiceObject
+    public partial class ActionItem : DataServiceObject
     {
         [PersistentProperty("SourceID", System.Data.DbType.Int32)]
         public virtual int SourceID
