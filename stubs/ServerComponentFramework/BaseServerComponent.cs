@@ -1,7 +1,11 @@
 // Stand-in for the platform's server-component framework (BRAVEBEX.Enterprise.Common.BaseServerComponent):
 // the base classes a server component overrides. Not the platform's code; written from its callers.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using BRAVEBEX.Intrusion.Common.JournalMessageContract;
 using LanneDex.CrossFire.Common.ClientInterfaceLayer;
 using LanneDex.CrossFire.Common.DataServiceLayer;
@@ -78,8 +82,61 @@ namespace BRAVEBEX.Enterprise.Common.BaseServerComponent
             get { return ServiceName; }
         }
 
+        /// <summary>
+        /// Hands the message to each journal receiver (IJournalMessageContract) of its message type,
+        /// found in the running program's assemblies and the DLLs beside it.
+        /// </summary>
         public virtual void JournalMessage(IJournalHelper journalHelper)
         {
+            foreach (IJournalMessageContract receiver in _journalReceivers.Value.Where(r => r.MessageType() == journalHelper.MessageTypeProperty))
+            {
+                try
+                {
+                    receiver.JournalMessage(journalHelper);
+                }
+                catch (Exception e)
+                {
+                    Trace.WriteLine(string.Format("Journal receiver {0} failed: {1}", receiver.GetType().FullName, e.Message));
+                }
+            }
+        }
+
+        private static readonly Lazy<List<IJournalMessageContract>> _journalReceivers = new Lazy<List<IJournalMessageContract>>(FindJournalReceivers);
+
+        private static List<IJournalMessageContract> FindJournalReceivers()
+        {
+            List<Assembly> assemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToList();
+            foreach (string path in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                try
+                {
+                    AssemblyName name = AssemblyName.GetAssemblyName(path);
+                    if (!assemblies.Any(a => a.FullName == name.FullName))
+                    {
+                        assemblies.Add(Assembly.Load(name));
+                    }
+                }
+                catch (Exception e)
+                {
+                    Trace.WriteLine(string.Format("Journal receivers: {0} not loaded: {1}", path, e.Message));
+                }
+            }
+
+            List<IJournalMessageContract> receivers = new List<IJournalMessageContract>();
+            foreach (Assembly assembly in assemblies)
+            {
+                try
+                {
+                    receivers.AddRange(assembly.GetTypes()
+                        .Where(t => typeof(IJournalMessageContract).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                        .Select(t => (IJournalMessageContract)Activator.CreateInstance(t)));
+                }
+                catch (Exception e)
+                {
+                    Trace.WriteLine(string.Format("Journal receivers: {0} not searched: {1}", assembly.GetName().Name, e.Message));
+                }
+            }
+            return receivers;
         }
     }
 }

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BRAVEBEX.Intrusion.Common.IjournalProxy;
+using BRAVEBEX.Intrusion.Common.JournalMessageContract;
+using Fenlemex.Common.Definitions;
+using LanneDex.CrossFire.Common.Core;
+using LanneDex.CrossFire.Common.DataServiceLayer;
+using LanneDex.CrossFire.Common.Objects;
+using TORLEVO.Enterprise.Common.Journal;
+using Xunit;
+using F = Fenlemex.Tests.ComponentFixture;
+
+namespace Fenlemex.Tests.Journal
+{
+    /// <summary>Datagrams in, entries out of both journals (003/004 and 009/010).</summary>
+    [Collection("Component")]
+    public class JournalTests
+    {
+        private readonly ComponentFixture _fixture;
+
+        public JournalTests(ComponentFixture fixture)
+        {
+            _fixture = fixture;
+            _fixture.Settle();
+        }
+
+        [Fact]
+        public void LFLocatedJournalsFormat1InBothJournals()
+        {
+            AssertBothJournal(() => F.Send(F.PortA, F.MacA, "000000", "LF", F.LFID, F.JournalTagID),
+                "LF", "Fenlemex Tag 'Journal Tag' has been located by 'LF'.");
+        }
+
+        [Fact]
+        public void ButtonJournalsFormat2InBothJournals()
+        {
+            AssertBothJournal(() => F.Send(F.PortA, F.MacA, F.IRAddress, "Button2", "000000", F.JournalTagID),
+                "Journal Tag", "'" + FenlemexButtonState.ButtonTwo + "' pressed on Fenlemex Tag 'Journal Tag'.  Detected by 'IR'.");
+        }
+
+        [Theory]
+        [InlineData("FenlemexFormatString_3", true)]
+        [InlineData("FenlemexFormatString_1", false)]
+        public void UnknownFormatOrNoMessageObjectsJournalsNothing(string format, bool withObjects)
+        {
+            int ccure = Journaling.Sent.Length, victor = JournalTransport.Sent.Length;
+            DataServiceObject tag = new DataServiceObject();
+            tag["Name"] = "Journal Tag";
+            _fixture.Component.JournalMessage(new JournalHelper
+            {
+                MessageTypeProperty = "FenlemexJournal",
+                MessageFormatProperty = format,
+                ContractSpecificObjects = new Dictionary<ContractType, List<INotifier>> { { ContractType.Primary, withObjects ? new List<INotifier> { tag } : new List<INotifier>() } },
+                MsgFormatParameterDictionary = new Dictionary<string, object> { { "TagName", "Journal Tag" }, { "PrimaryObjectName", "LF" } },
+            });
+
+            Assert.Equal(ccure, Journaling.Sent.Length);
+            Assert.Equal(victor, JournalTransport.Sent.Length);
+        }
+
+        private void AssertBothJournal(Action send, string primaryObjectName, string text)
+        {
+            int ccure = Journaling.Sent.Length, victor = JournalTransport.Sent.Length;
+            DateTime start = DateTime.Now;
+            send();
+
+            Assert.True(F.WaitFor(() => Journaling.Sent.Length > ccure && JournalTransport.Sent.Length > victor), "no journal entry");
+            Journaling entry = Assert.Single(Journaling.Sent.Skip(ccure));
+            Assert.Equal(new object[] { text, primaryObjectName }, new object[] { entry.Text, entry.PrimaryObjectName });
+            Assert.InRange(entry.MessageDateTime, start, DateTime.Now);
+            JournalTransport transport = Assert.Single(JournalTransport.Sent.Skip(victor));
+            Assert.Equal(new object[] { text, primaryObjectName }, new object[] { transport.Text, transport.PrimaryObjectName });
+            // Leave no datagram in flight: under Mono a thread aborted mid-message outlives the test domain.
+            _fixture.Settle();
+        }
+    }
+}
