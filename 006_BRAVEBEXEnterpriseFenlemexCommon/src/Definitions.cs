@@ -2,7 +2,8 @@ namespace Fenlemex.Common.Definitions
 {
     /// <summary>
     /// Button state of a Fenlemex device or tag. The server writes ButtonOne, ButtonTwo and None;
-    /// the other names are the same states as the objects and clients read them.
+    /// the other names are the same states as the objects and clients read them. The order of the
+    /// names makes ToString() (the journal text) give Button1 and Button2 under Mono.
     /// </summary>
     public enum FenlemexButtonState
     {
@@ -14,9 +15,9 @@ namespace Fenlemex.Common.Definitions
         Button1 = ButtonOne,
         ButtonOn = ButtonOne,
         ButtonTwo = 2,
+        Button2 = ButtonTwo,
         Released = ButtonTwo,
         Button2Pressed = ButtonTwo,
-        Button2 = ButtonTwo,
         ButtonOff = ButtonTwo,
     }
 

@@ -25,7 +25,7 @@ namespace Fenlemex.Tests
     {
     }
 
-    public sealed class ComponentFixture
+    public sealed class ComponentFixture : IDisposable
     {
         public const int PortA = 27101, PortC = 27102, PortD = 27103, PortE = 27104, PortDisabled = 27105, PortTemplate = 27106;
         public const string MacA = "00:00:00:00:00:0A", MacC = "00:00:00:00:00:0C", MacD = "00:00:00:00:00:0D", MacDisabled = "00:00:00:00:00:0F";
@@ -68,6 +68,13 @@ namespace Fenlemex.Tests
         }
 
         public FenlemexServerComponent Component { get; private set; }
+
+        /// <summary>After the last test: lets the datagrams in flight finish, then stops the component's threads.</summary>
+        public void Dispose()
+        {
+            Settle();
+            Component.Shutdown();
+        }
 
         /// <summary>ELC C, listed first, whose port and state the listener tests change.</summary>
         public FenlemexELC ElcC { get; private set; }
