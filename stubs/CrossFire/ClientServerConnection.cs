@@ -104,8 +104,8 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
                 {
                     record["ObjectID"] = old["ObjectID"];
                     PropertyChangedEventArgs[] changes = record.Keys.Union(old.Keys)
-                        .Where(name => !Equals(old.ContainsKey(name) ? old[name] : null, record.ContainsKey(name) ? record[name] : null))
-                        .Select(name => new PropertyChangedEventArgs(name, old.ContainsKey(name) ? old[name] : null, record.ContainsKey(name) ? record[name] : null))
+                        .Where(name => !Equals(Value(old, name), Value(record, name)))
+                        .Select(name => new PropertyChangedEventArgs(name, Value(old, name), Value(record, name)))
                         .ToArray();
                     eventArgs = new ObjectChangedEventArgs(dataServiceObject.ClassType, Guid.NewGuid(), "", changes);
                 }
@@ -171,7 +171,7 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
             {
                 collection = new DataServiceCollection(_records
                     .Where(r => type.IsAssignableFrom(r.Key.ClassType)
-                        && names.Select((name, i) => Equals(r.Value.ContainsKey(name) ? r.Value[name] : null, values[i])).All(match => match))
+                        && names.Select((name, i) => Equals(Value(r.Value, name), values[i])).All(match => match))
                     .OrderBy(r => (int)r.Value["ObjectID"])
                     .Select(r => Read(r.Key, r.Value))
                     .ToList());
@@ -325,6 +325,13 @@ namespace LanneDex.CrossFire.Common.ClientInterfaceLayer
                 }
             }
             return properties;
+        }
+
+        /// <summary>A stored value, or null when the record has none.</summary>
+        private static object Value(Dictionary<string, object> record, string name)
+        {
+            object value;
+            return record.TryGetValue(name, out value) ? value : null;
         }
 
         private static string ToText(object value)

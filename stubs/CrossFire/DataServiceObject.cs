@@ -115,11 +115,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
             get { return _container; }
         }
 
-        internal IEnumerable<string> PropertyNames
-        {
-            get { return _values.Keys; }
-        }
-
         protected virtual void Validate(IDataServiceObject currentOperator)
         {
         }
