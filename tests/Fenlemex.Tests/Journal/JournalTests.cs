@@ -71,8 +71,6 @@ namespace Fenlemex.Tests.Journal
             Assert.InRange(entry.MessageDateTime, start, DateTime.Now);
             JournalTransport transport = Assert.Single(JournalTransport.Sent.Skip(victor));
             Assert.Equal(new object[] { text, primaryObjectName }, new object[] { transport.Text, transport.PrimaryObjectName });
-            // Leave no datagram in flight: under Mono a thread aborted mid-message outlives the test domain.
-            _fixture.Settle();
         }
     }
 }
