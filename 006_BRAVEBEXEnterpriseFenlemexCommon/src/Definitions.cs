@@ -26,8 +26,6 @@ namespace Fenlemex.Common.Definitions
     {
         Unknown = 0,
         NormalFenlemexELC = Unknown,
-        None = Unknown,
-        NotAvailable = Unknown,
         FenlemexButtonPressed = 1,
         Alert = FenlemexButtonPressed,
         Button1 = FenlemexButtonPressed,
@@ -45,8 +43,6 @@ namespace Fenlemex.Common.Definitions
     {
         Unknown = 0,
         NormalFenlemexIRReceiver = Unknown,
-        None = Unknown,
-        NotAvailable = Unknown,
         FenlemexButtonPressed = 1,
         Alert = FenlemexButtonPressed,
         Button1 = FenlemexButtonPressed,
@@ -64,15 +60,11 @@ namespace Fenlemex.Common.Definitions
     {
         Unknown = 0,
         NormalFenlemexLFExciter = Unknown,
-        None = Unknown,
-        NotAvailable = Unknown,
         FenlemexButtonPressed = 1,
-        Alert = FenlemexButtonPressed,
         Button1 = FenlemexButtonPressed,
         ButtonOne = FenlemexButtonPressed,
         ButtonOn = FenlemexButtonPressed,
         FenlemexButtonReleased = 2,
-        Locked = FenlemexButtonReleased,
         Button2 = FenlemexButtonReleased,
         ButtonTwo = FenlemexButtonReleased,
         ButtonOff = FenlemexButtonReleased,
@@ -87,26 +79,19 @@ namespace Fenlemex.Common.Definitions
         Unknown = 0,
         None = Unknown,
         NotAvailable = Unknown,
-        FenlemexButtonPressed = 1,
-        Alert = FenlemexButtonPressed,
-        Button1 = FenlemexButtonPressed,
-        ButtonOne = FenlemexButtonPressed,
-        ButtonOn = FenlemexButtonPressed,
-        Button1Pressed = FenlemexButtonPressed,
-        ButtonHolder1 = FenlemexButtonPressed,
-        FenlemexButtonReleased = 2,
-        Locked = FenlemexButtonReleased,
-        Button2 = FenlemexButtonReleased,
-        ButtonTwo = FenlemexButtonReleased,
-        ButtonOff = FenlemexButtonReleased,
-        Button2Pressed = FenlemexButtonReleased,
-        ButtonHolder2 = FenlemexButtonReleased,
+        Button1 = 1,
+        ButtonOn = Button1,
+        Button1Pressed = Button1,
+        ButtonHolder1 = Button1,
+        Button2 = 2,
+        ButtonOff = Button2,
+        Button2Pressed = Button2,
+        ButtonHolder2 = Button2,
     }
 
     /// <summary>Whether an LF exciter has detected a tag.</summary>
     public enum FenlemexTagDetectedState
     {
-        False = 0,
         True = 1,
         detected = True,
     }

@@ -43,7 +43,6 @@ namespace LanneDex.CrossFire.Client.ClientComponentsFramework
     /// <summary>A command of a client component, kept in its Executors under its menu ID.</summary>
     public abstract class Executor
     {
-        public bool Separator { get; protected set; }
     }
 
     public class EditExecutor : Executor
@@ -73,7 +72,6 @@ namespace LanneDex.CrossFire.Client.ClientComponentsFramework
 
         public FindInAuditLogExecutor(bool separator)
         {
-            Separator = separator;
         }
     }
 
@@ -120,7 +118,6 @@ namespace LanneDex.CrossFire.Client.ClientComponentsFramework
     [Flags]
     public enum ActionFilterTypes
     {
-        None = 0,
         AllActions = 0xFFFF,
         ActionFilterTypesAllBitSet = AllActions,
         All = AllActions,

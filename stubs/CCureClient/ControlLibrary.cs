@@ -12,11 +12,9 @@ namespace LanneDex.CrossFire.Client.ClientComponentsFramework.ControlLibrary
     {
     }
 
-    /// <summary>The trigger grid of an object: keeps its settings and the action types it allows.</summary>
+    /// <summary>The trigger grid of an object: keeps its settings.</summary>
     public class ActionControl : Control
     {
-        private readonly List<Type> _allowedActions = new List<Type>();
-
         public ActionFilterTypes ActionFilterType { get; set; }
 
         public bool EnablePropertyValueColumns { get; set; }
@@ -29,17 +27,8 @@ namespace LanneDex.CrossFire.Client.ClientComponentsFramework.ControlLibrary
 
         public List<string> ValidProperties { get; set; }
 
-        public List<Type> AllowedActions
-        {
-            get { return _allowedActions; }
-        }
-
         public void AddActionConstraint(Type actionType, bool allowed, string propertyName, object[] propertyValues, bool negate)
         {
-            if (allowed)
-            {
-                _allowedActions.Add(actionType);
-            }
         }
     }
 }

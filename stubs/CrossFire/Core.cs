@@ -15,7 +15,6 @@ namespace LanneDex.CrossFire.Common.Core
     [Flags]
     public enum NoAuditDetailAttributeOptions
     {
-        None = 0,
         AllClients = 1,
         AllOperators = 2,
     }

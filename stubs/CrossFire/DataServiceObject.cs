@@ -210,13 +210,10 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
     public enum CommunicationStateEnum
     {
         Unknown,
-        Online,
-        Offline,
     }
 
     public enum CollectionOptions
     {
-        None = 0,
         DisableCachingCountableResults = 1,
         Count = DisableCachingCountableResults,
     }
@@ -226,7 +223,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         GeneralError = 0,
         ObjectNotValid = 1,
         ValidationFailure = ObjectNotValid,
-        ObjectNotFound = 2,
         ObjectNotUnique = 3,
         PropertyFailure = ObjectNotUnique,
     }
@@ -241,15 +237,12 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         public DataServiceException(string message, Type classType)
             : base(message)
         {
-            ClassType = classType;
         }
-
-        public Type ClassType { get; private set; }
 
         public DataServiceLayerExceptionCode ReasonCode { get; set; }
     }
 
-    /// <summary>The answer of a server call: the objects it filled, or the error it met.</summary>
+    /// <summary>The answer of a server call: success, or the error it met.</summary>
     public class ServerResult
     {
         public ServerResult()
@@ -258,7 +251,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
 
         public ServerResult(IList<CoreDSO> objects)
         {
-            Objects = objects;
         }
 
         public ServerResult(Exception exception)
@@ -270,8 +262,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
             : this((Exception)exception)
         {
         }
-
-        public IList<CoreDSO> Objects { get; private set; }
 
         public Exception Exception { get; private set; }
 
@@ -285,10 +275,7 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
     {
         public ObjectCreatedEventArgs(Type classType)
         {
-            ClassType = classType;
         }
-
-        public Type ClassType { get; private set; }
     }
 
     public class ObjectDeletedEventArgs : ObjectCreatedEventArgs
@@ -329,10 +316,7 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
     {
         public PersistentClassAttribute(string tableName, bool isAbstract)
         {
-            TableName = tableName;
         }
-
-        public string TableName { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Property, Inherited = true)]
@@ -341,12 +325,9 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         public PersistentPropertyAttribute(string name, System.Data.DbType dbType)
         {
             Name = name;
-            DbType = dbType;
         }
 
         public string Name { get; private set; }
-
-        public System.Data.DbType DbType { get; private set; }
 
         public bool PrimaryKey { get; set; }
 
@@ -406,13 +387,10 @@ namespace BRAVEBEX.Enterprise.Common.BaseServerComponent
         public PropertyChangedEventArgs(string property, object oldValue, object newValue)
         {
             Property = property;
-            OldValue = oldValue;
             NewValue = newValue;
         }
 
         public string Property { get; private set; }
-
-        public object OldValue { get; private set; }
 
         public object NewValue { get; private set; }
     }

@@ -30,12 +30,9 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         public FormatTagData(string tag, LogFormatTranslationOptions translationOption)
         {
             Tag = tag;
-            TranslationOption = translationOption;
         }
 
         public string Tag { get; private set; }
-
-        public LogFormatTranslationOptions TranslationOption { get; private set; }
     }
 
     /// <summary>One message of a journal: its id, its text and the tags filling the text's placeholders in order.</summary>

@@ -12,7 +12,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
     [Flags]
     public enum UserSelectableParams
     {
-        None = 0,
         PropertyUserSelectable = 1,
         PropertyOnlySelectable = 2,
         PropertyLookupOnly = 4,
@@ -28,10 +27,7 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
 
         public UserSelectableAttribute(UserSelectableParams parameters)
         {
-            Parameters = parameters;
         }
-
-        public UserSelectableParams Parameters { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Property)]

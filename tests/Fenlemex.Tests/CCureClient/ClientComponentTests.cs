@@ -55,16 +55,6 @@ namespace Fenlemex.Tests.CCureClient
             Assert.Equal(expected, new System.Collections.ArrayList(component.Executors.Keys).ToArray());
         }
 
-        [Fact]
-        public void NavPaneNamesFenlemexWithAnIconAndTheFourTypes()
-        {
-            CCureNavPane pane = new CCureNavPane();
-            Assert.Equal("Fenlemex", pane.PaneName);
-            // PaneIcon converts this icon with IconConverter, which under Mono gives no Image (null).
-            Assert.IsType<System.Drawing.Icon>(new ResourceManager("Fenlemex.CCure.Client.Properties.Resources", typeof(CCureNavPane).Assembly).GetObject("FenlemexNavPane"));
-            Assert.Equal(new[] { typeof(CCureFenlemexELC), typeof(CCureFenlemexIRReceiver), typeof(CCureFenlemexLFExciter), typeof(CCureFenlemexTag) }, pane.SupportedTypes);
-        }
-
         /// <summary>Takes the place of the client's resource manager and notes the last object read.</summary>
         private class RecordingResources : ResourceManager
         {

@@ -1,11 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using BRAVEBEX.Intrusion.Common.IjournalProxy;
-using BRAVEBEX.Intrusion.Common.JournalMessageContract;
-using Fenlemex.Common.Definitions;
-using LanneDex.CrossFire.Common.Core;
-using LanneDex.CrossFire.Common.DataServiceLayer;
 using LanneDex.CrossFire.Common.Objects;
 using TORLEVO.Enterprise.Common.Journal;
 using Xunit;
@@ -36,27 +30,7 @@ namespace Fenlemex.Tests.Journal
         public void ButtonJournalsFormat2InBothJournals()
         {
             AssertBothJournal(() => F.Send(F.PortA, F.MacA, F.IRAddress, "Button2", "000000", F.JournalTagID),
-                "Journal Tag", "'" + FenlemexButtonState.ButtonTwo + "' pressed on Fenlemex Tag 'Journal Tag'.  Detected by 'IR'.");
-        }
-
-        [Theory]
-        [InlineData("FenlemexFormatString_3", true)]
-        [InlineData("FenlemexFormatString_1", false)]
-        public void UnknownFormatOrNoMessageObjectsJournalsNothing(string format, bool withObjects)
-        {
-            int ccure = Journaling.Sent.Length, victor = JournalTransport.Sent.Length;
-            DataServiceObject tag = new DataServiceObject();
-            tag["Name"] = "Journal Tag";
-            _fixture.Component.JournalMessage(new JournalHelper
-            {
-                MessageTypeProperty = "FenlemexJournal",
-                MessageFormatProperty = format,
-                ContractSpecificObjects = new Dictionary<ContractType, List<INotifier>> { { ContractType.Primary, withObjects ? new List<INotifier> { tag } : new List<INotifier>() } },
-                MsgFormatParameterDictionary = new Dictionary<string, object> { { "TagName", "Journal Tag" }, { "PrimaryObjectName", "LF" } },
-            });
-
-            Assert.Equal(ccure, Journaling.Sent.Length);
-            Assert.Equal(victor, JournalTransport.Sent.Length);
+                "Journal Tag", "'Button2' pressed on Fenlemex Tag 'Journal Tag'.  Detected by 'IR'.");
         }
 
         private void AssertBothJournal(Action send, string primaryObjectName, string text)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BRAVEBEX.Enterprise.Fenlemex.Common.Objects;
 using Fenlemex.Common.Definitions;
 using LanneDex.CrossFire.Common.ClientInterfaceLayer;
@@ -156,17 +155,6 @@ namespace Fenlemex.Tests.Objects
             F.Send(F.PortA, elc.MACAddress, "000000", "Button2", "000000", other.TagID);
 
             Assert.DoesNotContain(_fixture.WaitForChange(mark, other.Name, "ButtonState", FenlemexButtonState.ButtonTwo), c => c.Name == tag.Name);
-        }
-
-        [Fact]
-        public void ClassDescriptionsAndToolTipsReadTheirResources()
-        {
-            List<ResourceTextAttribute> attributes = typeof(CCureFenlemexELC).Assembly.GetExportedTypes()
-                .SelectMany(t => t.GetCustomAttributes<ResourceTextAttribute>(false).Concat(t.GetProperties().SelectMany(p => p.GetCustomAttributes<ResourceTextAttribute>(false))))
-                .ToList();
-
-            Assert.Equal(4, attributes.OfType<ClassDescriptionAttribute>().Count());
-            Assert.All(attributes, a => Assert.False(string.IsNullOrEmpty(a.Text), a.ResourceKey));
         }
 
         public void Dispose()

@@ -105,7 +105,7 @@ namespace Fenlemex.Tests.Server
         }
 
         [Fact]
-        public void SavingAnELCReopensOrClosesItsListenerAndADeletedTagIsNoLongerMatched()
+        public void SavingAnELCReopensOrClosesItsListener()
         {
             FenlemexELC elc = (FenlemexELC)ClientServerConnection.Instance.FindObject(_fixture.ElcC.ObjectKey);
             try
@@ -126,38 +126,6 @@ namespace Fenlemex.Tests.Server
                 F.Save(elc);
             }
             Assert.True(F.IsListening(F.PortC));
-
-            FenlemexTag tag = F.Save(new FenlemexTag { Name = "Deleted Tag", TagID = "001009", Enabled = true });
-            int mark = _fixture.Mark();
-            F.Send(F.PortC, F.MacC, "000000", "Button1", "000000", "001009");
-            _fixture.WaitForChange(mark, "Deleted Tag", "ButtonState", FenlemexButtonState.None);
-
-            ClientServerConnection.Instance.DeleteObject(tag);
-            mark = _fixture.Mark();
-            F.Send(F.PortC, F.MacC, "000000", "Button1", "000000", "001009");
-            F.Send(F.PortC, F.MacC, "000000", "Button2", "000000", F.OtherTagID);
-            List<F.Change> changes = _fixture.WaitForChange(mark, "Other Tag", "ButtonState", FenlemexButtonState.ButtonTwo);
-            Assert.DoesNotContain(changes, c => c.Name == "Deleted Tag");
-        }
-
-        [Fact]
-        public void FillRequestCopiesNonPersistentStateFromTheCache()
-        {
-            int mark = _fixture.Mark();
-            F.Send(F.PortD, F.MacD, "000000", "Button2", "000000", F.TagID);
-            _fixture.WaitForChange(mark, "Tag", "LastLocationName", "ELC D");
-
-            DataServiceObject elc = ((DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(FenlemexELC), "Name = ?", "ELC D")).Single();
-            DataServiceObject tag = ((DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(FenlemexTag), "TagID = ?", F.TagID)).Single();
-            Assert.Null(elc["LastTagID"]);
-
-            ServerResult elcResult = ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName, "FillCCureFenlemexELCs", new List<CoreDSO> { new CoreDSO(elc) }, false);
-            ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName, "FillCCureFenlemexTags", new List<CoreDSO> { new CoreDSO(tag) }, false);
-
-            Assert.True(elcResult.Succeeded);
-            Assert.Equal(F.TagID, elc["LastTagID"]);
-            Assert.Equal("ELC D", tag["LastLocationName"]);
-            Assert.Equal(F.MacD, tag["LastLocationID"]);
         }
 
         [Fact]

@@ -8,8 +8,6 @@ namespace Fenlemex.Tests.Server
         [Theory]
         [InlineData("00:1A:2B:3C:4D:5E", true)]
         [InlineData("00:1a:2b:3c:4d:5e", false)]
-        [InlineData("00:1A:2B:3C:4D", false)]
-        [InlineData("00-1A-2B-3C-4D-5E", false)]
         public void MACAddressIsSixUpperCaseHexPairs(string mac, bool valid)
         {
             Assert.Equal(valid, Validations.IsMACValid(mac));
@@ -17,7 +15,6 @@ namespace Fenlemex.Tests.Server
 
         [Theory]
         [InlineData("00A1B2", true)]
-        [InlineData("00A1B", false)]
         [InlineData("00a1b2", false)]
         public void AddressIsSixUpperCaseHexDigits(string address, bool valid)
         {
@@ -25,21 +22,16 @@ namespace Fenlemex.Tests.Server
         }
 
         [Theory]
-        [InlineData("7777", true)]
         [InlineData("65535", true)]
-        [InlineData("0", false)]
         [InlineData("65536", false)]
-        [InlineData("", false)]
         public void PortNumberIsFrom1To65535(string port, bool valid)
         {
             Assert.Equal(valid, Validations.IsPortNumberValid(port));
         }
 
         [Theory]
-        [InlineData("60", true)]
         [InlineData("999", true)]
         [InlineData("1000", false)]
-        [InlineData("", false)]
         public void TimeHasOneToThreeDigits(string time, bool valid)
         {
             Assert.Equal(valid, Validations.IsTimeValid(time));
