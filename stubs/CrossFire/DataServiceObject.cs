@@ -264,11 +264,6 @@ namespace LanneDex.CrossFire.Common.DataServiceLayer
         }
 
         public Exception Exception { get; private set; }
-
-        public bool Succeeded
-        {
-            get { return Exception == null; }
-        }
     }
 
     public class ObjectCreatedEventArgs : EventArgs
