@@ -821,8 +821,8 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                 {
                     // The table is taken from the "EventTable" value first, then from a table
                     // named "Events", then from a table named after the type. If the host gives no
-                    // reply, the empty table is returned.
-                    retval = Utilities.GetArgValue<DataTable>(hostargs, "EventTable", retval);
+                    // reply, the empty table is returned; a reply with none of them gives null.
+                    retval = Utilities.GetArgValue<DataTable>(hostargs, "EventTable", null);
                     if (null == retval && hostargs.Tables.Contains("Events"))
                     {
                         retval = hostargs.Tables["Events"];
@@ -849,7 +849,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                 {
                     // The same fallback order applies as for events, using "MethodTable" and then
                     // "Methods".
-                    retval = Utilities.GetArgValue<DataTable>(hostargs, "MethodTable", retval);
+                    retval = Utilities.GetArgValue<DataTable>(hostargs, "MethodTable", null);
                     if (null == retval && hostargs.Tables.Contains("Methods"))
                     {
                         retval = hostargs.Tables["Methods"];
@@ -1152,7 +1152,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
             if (_shuttingDown)
                 return false;
 
-            return HostSystem.InvokeAsyncMethod(InstanceId, uniqueInstance, typeName, methodName, methodArgs, callbackInstance, callbackTypeName, callbackMethod);
+            return HostSystem.InvokeAsyncMethod(callerInstance, uniqueInstance, typeName, methodName, methodArgs, callbackInstance, callbackTypeName, callbackMethod);
         }
 
         public DataSet AllPublishedEvents

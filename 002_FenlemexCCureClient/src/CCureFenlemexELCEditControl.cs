@@ -67,7 +67,7 @@ namespace Fenlemex.CCure.Client
             {
                 InitializeComponent();
 
-                if (DesignMode == true)
+                if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 { return; }
 
                 // Load reads _dataObject, so the host must set DataObject before the control
@@ -394,6 +394,7 @@ namespace Fenlemex.CCure.Client
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Error");
+                args.CancelArgs.Cancel = true;
             }
         }
 

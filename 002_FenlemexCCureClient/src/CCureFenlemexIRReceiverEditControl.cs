@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -26,7 +27,7 @@ namespace Fenlemex.CCure.Client
 
                 // At design time the Load handler is never attached, so the designer never reaches
                 // the casts of _dataObject made on Load.
-                if (this.DesignMode)
+                if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 {
                     return;
                 }
@@ -178,6 +179,7 @@ namespace Fenlemex.CCure.Client
             catch (Exception oEx)
             {
                 MessageBox.Show(oEx.Message, "Error");
+                args.CancelArgs.Cancel = true;
             }
         }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
@@ -39,7 +40,7 @@ namespace Fenlemex.CCure.Client
 
                 // In the designer the Load handler is never attached, so it cannot run without a
                 // data object.
-                if (DesignMode)
+                if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 {
                     return;
                 }
@@ -192,6 +193,7 @@ namespace Fenlemex.CCure.Client
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, @"Error");
+                args.CancelArgs.Cancel = true;
             }
         }
 

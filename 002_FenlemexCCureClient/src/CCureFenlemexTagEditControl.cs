@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Fenlemex.CCure.Client.Properties;
@@ -24,7 +25,7 @@ namespace Fenlemex.CCure.Client
             {
                 InitializeComponent();
 
-                if (DesignMode)
+                if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                     return;
 
                 // Tab layout is decided on Load rather than here, because DataObject is assigned
@@ -154,6 +155,7 @@ namespace Fenlemex.CCure.Client
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Error");
+                args.CancelArgs.Cancel = true;
             }
         }
         #endregion

@@ -52,9 +52,8 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
             if (requestedProperties.Count == 0 ||
                 (requestedProperties.Where(c => NonPersistentCacheProps.Contains(c))).Count() > 0)
             {
-                // Objects carrying RemoteProxyFilterContextID count as already cached. This list
-                // only decides whether to call the server; the call below sends the whole objects
-                // list, including any filtered-out entries.
+                // Objects carrying RemoteProxyFilterContextID count as already cached, so only the
+                // others are sent to the server.
                 var nonCachedObjects = objects.Where(c => !c.ContextId.Equals(RemoteProxyFilterContextID)).ToList();
                 // If every object is already tagged with the proxy context, no request is made and
                 // an empty ServerResult is returned.
@@ -65,7 +64,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     return ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName,
                                                                       "FillCCureFenlemexELCs",
                                                                       // parameters
-                                                                        objects,
+                                                                        nonCachedObjects,
                                                                         forceRefresh);
                 }
             }
@@ -112,24 +111,27 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                             // this will improve the performance.
                             cfgContainer.LoadContainerOnEnumeration = false;
 
-                            // found the list of container update current cfg container
-                            foreach (IDataServiceObject cfgContainedObject in cfgContainer)
+                            try
                             {
-                                // No need refresh from Db
-                                Container.Add(cfgContainedObject);
+                                // found the list of container update current cfg container
+                                foreach (IDataServiceObject cfgContainedObject in cfgContainer)
+                                {
+                                    // No need refresh from Db
+                                    Container.Add(cfgContainedObject);
+                                }
                             }
-
-                            // Dispose is reached only after the loop completes. If enumeration
-                            // throws a DataServiceException, the catch below returns without
-                            // disposing.
-                            cfgContainer.Dispose();
+                            finally
+                            {
+                                // Disposed also when enumeration throws.
+                                cfgContainer.Dispose();
+                            }
                         }
                     }
                     catch (DataServiceException)
                     {
-                        // On a data service failure the method returns without calling
-                        // base.Initialize, so base initialization is skipped for this object.
-                        return;
+                        // A data service failure reaches the caller, so no half-initialized
+                        // object is handed out.
+                        throw;
                     }
                 }
             }
@@ -163,10 +165,12 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         string strWhere = "Template = ?";
                         // Caching of countable results is disabled so the count reflects the
                         // current database state, not a cached count.
-                        DataServiceCollection dataServiceShellCollection = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexELC), strWhere, new object[] { false }, null, CollectionOptions.DisableCachingCountableResults);
-                        if (dataServiceShellCollection.Count >= _maxObjectCount)
+                        using (DataServiceCollection dataServiceShellCollection = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexELC), strWhere, new object[] { false }, null, CollectionOptions.DisableCachingCountableResults))
                         {
-                            throw new DataServiceException("Max Objects Reached", ClassType) { ReasonCode = DataServiceLayerExceptionCode.ObjectNotValid };
+                            if (dataServiceShellCollection.Count >= _maxObjectCount)
+                            {
+                                throw new DataServiceException("Max Objects Reached", ClassType) { ReasonCode = DataServiceLayerExceptionCode.ObjectNotValid };
+                            }
                         }
                     }
 

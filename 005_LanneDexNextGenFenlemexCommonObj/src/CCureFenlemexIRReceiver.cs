@@ -49,8 +49,8 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
             if (requestedProperties.Count == 0 ||
                 (requestedProperties.Where(c => NonPersistentCacheProps.Contains(c))).Count() > 0)
             {
-                // Objects tagged with RemoteProxyFilterContextID are treated as cached. Even so,
-                // the full objects list, not this filtered list, is what gets sent to the server.
+                // Objects tagged with RemoteProxyFilterContextID are treated as cached, so only the
+                // others are sent to the server.
                 var nonCachedObjects = objects.Where(c => !c.ContextId.Equals(RemoteProxyFilterContextID)).ToList();
                 if (nonCachedObjects.Count > 0)
                 {
@@ -59,7 +59,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     return ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName,
                                                                       "FillCCureFenlemexIRReceivers",
                                                                       // parameters
-                                                                        objects,
+                                                                        nonCachedObjects,
                                                                         forceRefresh);
                 }
             }
@@ -103,21 +103,27 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                             // this will improve the performance.
                             cfgContainer.LoadContainerOnEnumeration = false;
 
-                            // found the list of container update current cfg container
-                            foreach (IDataServiceObject cfgContainedObject in cfgContainer)
+                            try
                             {
-                                // No need refresh from Db
-                                this.Container.Add(cfgContainedObject);
+                                // found the list of container update current cfg container
+                                foreach (IDataServiceObject cfgContainedObject in cfgContainer)
+                                {
+                                    // No need refresh from Db
+                                    this.Container.Add(cfgContainedObject);
+                                }
                             }
-
-                            // Dispose is not reached if enumeration throws.
-                            cfgContainer.Dispose();
+                            finally
+                            {
+                                // Disposed also when enumeration throws.
+                                cfgContainer.Dispose();
+                            }
                         }
                     }
                     catch (DataServiceException)
                     {
-                        // On a data service failure, base.Initialize is skipped.
-                        return;
+                        // A data service failure reaches the caller, so no half-initialized
+                        // object is handed out.
+                        throw;
                     }
                 }
             }
@@ -146,16 +152,17 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     if (State == ObjectState.Local)
                     {
                         string strWhere = "Template = ?";
-                        DataServiceCollection dataServiceShellCollection = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(
+                        using (DataServiceCollection dataServiceShellCollection = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(
                             typeof(CCureFenlemexIRReceiver),
                             strWhere,
                             new object[] { false },
                             null,
-                            CollectionOptions.DisableCachingCountableResults);
-
-                        if (dataServiceShellCollection.Count >= _maxObjectCount)
+                            CollectionOptions.DisableCachingCountableResults))
                         {
-                            throw new DataServiceException("Max Objects Reached", ClassType) { ReasonCode = DataServiceLayerExceptionCode.ObjectNotValid };
+                            if (dataServiceShellCollection.Count >= _maxObjectCount)
+                            {
+                                throw new DataServiceException("Max Objects Reached", ClassType) { ReasonCode = DataServiceLayerExceptionCode.ObjectNotValid };
+                            }
                         }
                     }
 

@@ -29,8 +29,8 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
         /// </summary>
         private const int _maxObjectCount = 1600;
         /// <summary>
-        /// Objects carrying this context ID are left out when deciding whether a server refresh is
-        /// needed, so a batch made only of them never triggers a request.
+        /// Objects carrying this context ID are left out of the server refresh, so a batch made
+        /// only of them never triggers a request.
         /// </summary>
         public static Guid RemoteProxyFilterContextID = new Guid("FC36ED17-645A-418E-AC1F-D2EB492A4B9E");
         public CCureFenlemexLFExciter()
@@ -48,13 +48,12 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
             // answered from the stored record.
             if (requestedProperties.Count == 0 || requestedProperties.Where(c => NonPersistentCacheProps.Contains(c)).Count() > 0)
             {
-                // The filtered list only decides whether to call; the full original list, filtered
-                // objects included, is what gets sent.
+                // Only the objects outside the filter context are sent.
                 var queryObjects = objects.Where(c => !c.ContextId.Equals(RemoteProxyFilterContextID)).ToList();
                 if (queryObjects.Count > 0)
                 {
                     return ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName, "FillCCureFenlemexLFExciters",
-                                                new object[] { objects, forceRefresh });
+                                                new object[] { queryObjects, forceRefresh });
                 }
             }
             // An empty result means nothing was fetched and the caller keeps the values it already
@@ -84,21 +83,25 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                             // Enumerating the items must not load their own containers, which
                             // keeps loading to the action items themselves.
                             actionItems.LoadContainerOnEnumeration = false;
-                            foreach (IDataServiceObject dso in actionItems)
+                            try
                             {
-                                Container.Add(dso);
+                                foreach (IDataServiceObject dso in actionItems)
+                                {
+                                    Container.Add(dso);
+                                }
                             }
-                            // Dispose is skipped if enumeration throws, because it is not in a
-                            // finally block.
-                            actionItems.Dispose();
+                            finally
+                            {
+                                // Disposed also when enumeration throws.
+                                actionItems.Dispose();
+                            }
                         }
                     }
                     catch (DataServiceException)
                     {
-                        // A data-service failure returns without calling base.Initialize, so the
-                        // object is left without base initialization and with whatever items were
-                        // added before the failure.
-                        return;
+                        // A data-service failure reaches the caller, so no half-initialized
+                        // object is handed out.
+                        throw;
                     }
                 }
             }
@@ -120,11 +123,13 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         var parameters = new object[] { false };
                         // CollectionOptions.Count requests a count-only collection, so the records
                         // themselves are not loaded.
-                        var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count);
-                        if (actionItems.Count >= _maxObjectCount)
+                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count))
                         {
-                            throw new DataServiceException("Max Objects Reached", ClassType)
-                            { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
+                            if (actionItems.Count >= _maxObjectCount)
+                            {
+                                throw new DataServiceException("Max Objects Reached", ClassType)
+                                { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
+                            }
                         }
                     }
                     if (!Validations.IsAddressValid(Address))

@@ -39,27 +39,26 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
         }
         /// <summary>
         /// Proxy fill hook for tags; it follows the same rules as the exciter version. An empty
-        /// property list forces a server request, and the full list, filtered objects included, is
-        /// what gets sent.
+        /// property list forces a server request, and only the objects outside the filter context
+        /// are sent.
         /// </summary>
         private static ServerResult FillCCureFenlemexTag(List<CoreDSO> objects, List<string> requestedProperties, bool forceRefresh)
         {
             if (requestedProperties.Count == 0 || requestedProperties.Where(c => NonPersistentCacheProps.Contains(c)).Count() > 0)
             {
-                // The filtered list only decides whether to make the call.
+                // Only the objects outside the filter context are sent.
                 var queryObjects = objects.Where(c => !c.ContextId.Equals(RemoteProxyFilterContextID)).ToList();
                 if (queryObjects.Count > 0)
                 {
                     return ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName, "FillCCureFenlemexTags",
-                                                new object[] { objects, forceRefresh });
+                                                new object[] { queryObjects, forceRefresh });
                 }
             }
             return new ServerResult();
         }
         /// <summary>
         /// For a stored tag with loadContainer set, attaches this tag's ActionItem records before
-        /// the base class initializes. On a data-service failure it returns without calling
-        /// base.Initialize.
+        /// the base class initializes. A data-service failure is passed on to the caller.
         /// </summary>
         protected override void Initialize(bool loadContainer)
         {
@@ -77,16 +76,23 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         if (actionItems != null)
                         {
                             actionItems.LoadContainerOnEnumeration = false;
-                            foreach (IDataServiceObject dso in actionItems)
+                            try
                             {
-                                Container.Add(dso);
+                                foreach (IDataServiceObject dso in actionItems)
+                                {
+                                    Container.Add(dso);
+                                }
                             }
-                            actionItems.Dispose();
+                            finally
+                            {
+                                // Disposed also when enumeration throws.
+                                actionItems.Dispose();
+                            }
                         }
                     }
                     catch (DataServiceException)
                     {
-                        return;
+                        throw;
                     }
                 }
             }
@@ -107,11 +113,13 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     {
                         var query = "Template = ?";
                         var parameters = new object[] { false };
-                        var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count);
-                        if (actionItems.Count >= _maxObjectCount)
+                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count))
                         {
-                            throw new DataServiceException("Max Objects Reached", ClassType)
-                            { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
+                            if (actionItems.Count >= _maxObjectCount)
+                            {
+                                throw new DataServiceException("Max Objects Reached", ClassType)
+                                { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
+                            }
                         }
                     }
                     // TagID is checked with the same address validator as the exciter's Address,

@@ -11,7 +11,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
     {
         public static bool IsMACValid(string MACAddress)
         {
-            Regex regex = new Regex(@"([0-9A-F][0-9A-F]:){5}([0-9A-F][0-9A-F])");
+            Regex regex = new Regex(@"^([0-9A-F][0-9A-F]:){5}([0-9A-F][0-9A-F])$");
             Match m = regex.Match(MACAddress);
             string regexResults = "";
             regexResults = m.Groups[0].Value;
@@ -26,7 +26,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
 
         public static bool IsAddressValid(string address)
         {
-            Regex regex = new Regex(@"([0-9A-F]){6}");
+            Regex regex = new Regex(@"^([0-9A-F]){6}$");
             Match m = regex.Match(address);
             string regexResults = "";
             regexResults = m.Groups[0].Value;
@@ -47,6 +47,10 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
             foreach (char c in portNumber)
             {
                 m = regex.Match(c.ToString());
+                if (!m.Success)
+                {
+                    return false;
+                }
                 strPortNumber += m.Groups[0].Value;
             }
 
@@ -66,6 +70,10 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
             foreach (char c in time)
             {
                 m = regex.Match(c.ToString());
+                if (!m.Success)
+                {
+                    return false;
+                }
                 strTime += m.Groups[0].Value;
             }
 

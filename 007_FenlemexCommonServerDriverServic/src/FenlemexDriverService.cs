@@ -94,7 +94,14 @@ namespace Fenlemex.Common.Server.DriverService
                     {
                         Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Fenlemex.Common.Server.DriverService.FenlemexDriverService.ClientServerConnection_LostServerCommunication() - Attempting ReConnect"));
 
-                        _commTimer = new Timer(new TimerCallback(ConnectToServer), null, 0, 1000);
+                        // Shuts the component down and clears _loaded, so the timer's ticks
+                        // reconnect and start it again.
+                        CleanUp(true);
+
+                        if (_commTimer == null)
+                        {
+                            _commTimer = new Timer(new TimerCallback(ConnectToServer), null, 0, 1000);
+                        }
                     }
                     else
                     {
@@ -533,7 +540,7 @@ namespace Fenlemex.Common.Server.DriverService
 
         /// <summary>
         /// restart == true keeps the logger and both timers. Every path clears _loaded, removes
-        /// both event handlers and disposes the connection instance. OnStop passes false.
+        /// both event handlers and disposes the connection instance. OnStop passes false, a lost connection true.
         /// </summary>
         private void CleanUp(bool restart)
         {

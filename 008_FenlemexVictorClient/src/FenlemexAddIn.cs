@@ -173,8 +173,8 @@ namespace Fenlemex.Victor.Client
 
 		public override void Shutdown()
 		{
-      // Only the alert map handler is unregistered here; the GetVerbs handler stays registered
-      // after shutdown.
+      // Both method handlers registered at publish time are unregistered here.
+      UnregisterMethodHandler("FenlemexAddIn", "GetVerbs", new TORLEVOMethodHandler(GetVerbs));
       UnregisterMethodHandler("FenlemexAddIn", "GetJournalToAlertMaps", new TORLEVOMethodHandler(GetJournalToAlertMaps));
 		}
 		#endregion
@@ -307,9 +307,9 @@ namespace Fenlemex.Victor.Client
 
             "HasVerbs", true,
             "RoleBaseTypeList", new Type[] { typeof(FenlemexELCLite), typeof(FenlemexIRReceiverLite), typeof(FenlemexLFExciterLite), typeof(FenlemexTagLite) },
-            "RoleTabTypeList", new string[] { "FenlemexAddInString_GroupTab", "FenlemexAddInString_GroupTab", "FenlemexAddInString_GroupTab" },
-            "RoleGroupTypeList", new string[] { "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName" },
-            "RoleIconTypeList", new string[] { "FenlemexAddInImage_FenlemexELC", "FenlemexAddInImage_FenlemexTag", "FenlemexAddInImage_FenlemexTag" }
+            "RoleTabTypeList", new string[] { "FenlemexAddInString_GroupTab", "FenlemexAddInString_GroupTab", "FenlemexAddInString_GroupTab", "FenlemexAddInString_GroupTab" },
+            "RoleGroupTypeList", new string[] { "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName" },
+            "RoleIconTypeList", new string[] { "FenlemexAddInImage_FenlemexELC", "FenlemexAddInImage_FenlemexIRReceiver", "FenlemexAddInImage_FenlemexLFExciter", "FenlemexAddInImage_FenlemexTag" }
             );
         returnSet.Tables.Add(temp);
         return returnSet;

@@ -68,10 +68,15 @@ namespace Fenlemex.Victor.Client
         private EditorContainer _content;
 
         /// <summary>
-        /// A typed copy of DataObject. Serializing reads its identifier, so it must be set before a
-        /// tab is saved; only Initialize assigns it.
+        /// A typed copy of DataObject. Serializing writes its identifier when it is set; only
+        /// Initialize assigns it.
         /// </summary>
         private FenlemexELCLite _dataObject;
+
+        /// <summary>
+        /// The DataObject value-changed handler that Edit_Loaded adds and Shutdown removes.
+        /// </summary>
+        private EventHandler _dataObjectChanged;
 
         /// <summary>
         /// The UI is built on the first Loaded event rather than here, because DataObject is only
@@ -261,19 +266,25 @@ namespace Fenlemex.Victor.Client
         public override IXPathNavigable Serialize(IXPathNavigable doc)
         {
             // Writes the object's identifier as the DataObject argument under the Args node, which
-            // Initialize later reads through its comma branch. If no Args node exists, nothing is
-            // written.
+            // Initialize later reads through its comma branch. If no Args node or no object exists,
+            // nothing is written.
             XPathNavigator nav = doc.CreateNavigator();
 
             nav = nav.SelectSingleNode("*/Args");
-            if (nav != null)
+            if (nav != null && _dataObject != null)
                 GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", (_dataObject as TORLEVO.Enterprise.Client.Core.Misc.DsoLiteBase).GetDso().ObjectIdentifier);
 
-            return nav;
+            return doc;
         }
 
         public override void Shutdown()
         {
+            // Lets the descriptor and the data object release this editor.
+            if (null != _dataObjectChanged)
+            {
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexELCEditor)).RemoveValueChanged(this, _dataObjectChanged);
+                (DataObject as DsoLiteBase).PropertyChanged -= Edit_PropertyChanged;
+            }
             base.Shutdown();
         }
 
@@ -299,7 +310,7 @@ namespace Fenlemex.Victor.Client
                 DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexELCEditor));
                 // If DataObject is replaced later, Edit_PropertyChanged is attached to the new
                 // object as well.
-                dpd.AddValueChanged(this, (x, y) =>
+                dpd.AddValueChanged(this, _dataObjectChanged = (x, y) =>
                 {
                     (DataObject as TORLEVO.Enterprise.Client.Core.Misc.DsoLiteBase).PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.Edit_PropertyChanged);
                 });

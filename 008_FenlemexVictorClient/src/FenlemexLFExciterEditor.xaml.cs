@@ -62,6 +62,11 @@ namespace Fenlemex.Victor.Client
         private FenlemexLFExciterLite _dataObject;
 
         /// <summary>
+        /// The DataObject value-changed handler that Edit_Loaded adds and Shutdown removes.
+        /// </summary>
+        private EventHandler _dataObjectChanged;
+
+        /// <summary>
         /// Stores the content of the editor
         /// </summary>
         private EditorContainer _content;
@@ -280,17 +285,17 @@ namespace Fenlemex.Victor.Client
         {
             System.Xml.XPath.XPathNavigator nav = doc.CreateNavigator();
             // The identifier is written into the Args element under the document's root. If there
-            // is no such element, nothing is stored and null is returned.
+            // is no such element or no object, nothing is stored.
             nav = nav.SelectSingleNode("*/Args");
-            if (nav != null)
+            if (nav != null && _dataObject != null)
             {
                 // Stored under the same "DataObject" key that Initialize reads, so a restored
                 // editor reopens the same object.
                 GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", ((DsoLiteBase)this._dataObject).GetDso().ObjectIdentifier);
             }
 
-            // Returns the Args navigator, not the document root.
-            return nav;
+            // Returns the updated document.
+            return doc;
         }
 
         /// <summary>
@@ -298,6 +303,12 @@ namespace Fenlemex.Victor.Client
         /// </summary>
         public override void Shutdown()
         {
+            // Lets the descriptor and the data object release this editor.
+            if (null != _dataObjectChanged)
+            {
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexLFExciterEditor)).RemoveValueChanged(this, _dataObjectChanged);
+                (DataObject as DsoLiteBase).PropertyChanged -= Edit_PropertyChanged;
+            }
             base.Shutdown();
         }
 
@@ -340,7 +351,7 @@ namespace Fenlemex.Victor.Client
             {
                 // If DataObject is replaced later, Edit_PropertyChanged is also attached to the
                 // new object.
-                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexLFExciterEditor)).AddValueChanged(this, (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexLFExciterEditor)).AddValueChanged(this, _dataObjectChanged = (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
 
                 var nameDescription = new NameDescriptionControl(true);
                 nameDescription.MaxNameLength = 100;

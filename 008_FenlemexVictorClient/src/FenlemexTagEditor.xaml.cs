@@ -62,6 +62,11 @@ namespace Fenlemex.Victor.Client
         private FenlemexTagLite _dataObject;
 
         /// <summary>
+        /// The DataObject value-changed handler that Edit_Loaded adds and Shutdown removes.
+        /// </summary>
+        private EventHandler _dataObjectChanged;
+
+        /// <summary>
         /// Stores the content of the editor
         /// </summary>
         private EditorContainer _content;
@@ -275,18 +280,18 @@ namespace Fenlemex.Victor.Client
         public override System.Xml.XPath.IXPathNavigable Serialize(System.Xml.XPath.IXPathNavigable doc)
         {
             System.Xml.XPath.XPathNavigator nav = doc.CreateNavigator();
-            // Writes target the Args element under the root. Without one, nothing is saved and the
-            // method returns null.
+            // Writes target the Args element under the root. Without one, or without a tag, nothing
+            // is saved.
             nav = nav.SelectSingleNode("*/Args");
-            if (nav != null)
+            if (nav != null && _dataObject != null)
             {
                 // Uses the "DataObject" key that Initialize reads back, so a restored editor
                 // reopens the same tag.
                 GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", ((DsoLiteBase)this._dataObject).GetDso().ObjectIdentifier);
             }
 
-            // The Args navigator is returned, not the document root.
-            return nav;
+            // The updated document is returned.
+            return doc;
         }
 
         /// <summary>
@@ -294,6 +299,12 @@ namespace Fenlemex.Victor.Client
         /// </summary>
         public override void Shutdown()
         {
+            // Lets the descriptor and the data object release this editor.
+            if (null != _dataObjectChanged)
+            {
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexTagEditor)).RemoveValueChanged(this, _dataObjectChanged);
+                (DataObject as DsoLiteBase).PropertyChanged -= Edit_PropertyChanged;
+            }
             base.Shutdown();
         }
 
@@ -336,7 +347,7 @@ namespace Fenlemex.Victor.Client
             {
                 // If DataObject is replaced afterwards, Edit_PropertyChanged is hooked onto the
                 // new object as well.
-                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexTagEditor)).AddValueChanged(this, (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexTagEditor)).AddValueChanged(this, _dataObjectChanged = (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
 
                 var nameDescription = new NameDescriptionControl(true);
                 nameDescription.MaxNameLength = 100;

@@ -56,6 +56,9 @@ namespace Fenlemex.Victor.Journal.Receiver
 
                     // Set the message notification type
                     journalTransport.PersistOption = notificationType;
+
+                    // Set the journal the message goes to
+                    journalTransport.JournalType = typeof(VictorFenlemexJournal);
                    
                     CoreDSO deviceDSO = null;
 
@@ -72,18 +75,18 @@ namespace Fenlemex.Victor.Journal.Receiver
                     switch (journalHelper.MessageFormatProperty)
                     {
 					    case "FenlemexFormatString_1":
-                            // Send Message
-                            TORLEVO.Enterprise.Common.Journal.JournalTransport.CreateJournalTransportAndSend(typeof(VictorFenlemexJournal), new VictorFenlemexFormat1(deviceDSO, ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["TagName"].ToString()));
+                            // Set the message
+                            journalTransport.Format = new VictorFenlemexFormat1(deviceDSO, ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["TagName"].ToString());
                             break;
 
 					    case "FenlemexFormatString_2":
-                            // Send Message
-                            TORLEVO.Enterprise.Common.Journal.JournalTransport.CreateJournalTransportAndSend(typeof(VictorFenlemexJournal), new VictorFenlemexFormat2(deviceDSO, (FenlemexButtonState)((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["ButtonState"], ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["DetectedBy"].ToString()));
+                            // Set the message
+                            journalTransport.Format = new VictorFenlemexFormat2(deviceDSO, (FenlemexButtonState)((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["ButtonState"], ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["DetectedBy"].ToString());
                             break;
 
                         default:
                             // Unknown format names leave without calling Send on the transport
-                            // built above, so nothing further is sent for them.
+                            // built above, so nothing is sent for them.
                             return;
                     }
 

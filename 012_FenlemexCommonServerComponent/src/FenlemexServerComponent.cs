@@ -348,6 +348,11 @@ namespace Fenlemex.Common.Server.Component
         {
             try
             {
+                // A component shut down before this one left the shared dictionaries null.
+                _uDPReceiveThreads = _uDPReceiveThreads ?? new Dictionary<int, UDPState>();
+                _messageDictionary = _messageDictionary ?? new Dictionary<string, ELCFeedback>();
+                _objectCacheDictionary = _objectCacheDictionary ?? new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
+
                 // Initialize ignored exceptions
                 _ignoredThreadExceptions.Add("Exception:  Fenlemex.Common.Server.Component.FenlemexServerComponent.ProcessUDPReceive().  Exception Details: A blocking operation was interrupted by a call to WSACancelBlockingCall");
                 _ignoredThreadExceptions.Add("Exception:  Fenlemex.Common.Server.Component.FenlemexServerComponent.ProcessUDPReceive().  Exception Details: Thread was being aborted.");
@@ -380,8 +385,11 @@ namespace Fenlemex.Common.Server.Component
 
         private void LoadCache(string[] objectTypes, ObjectKey objectKey)
         {
+            bool lockTaken = false;
             try
             {
+                // The UDP threads read the cache under this lock, so they never see it half loaded.
+                Monitor.Enter(_objectCacheDictionary, ref lockTaken);
 
                 Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Enter:  Fenlemex.Common.Server.Component.FenlemexServerComponent.LoadCache()"));
 
@@ -458,12 +466,20 @@ namespace Fenlemex.Common.Server.Component
             {
                 if (_fenlemexTraceSwitch.TraceError) { Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Exception:  Fenlemex.Common.Server.Component.FenlemexServerComponent.LoadCache().  Exception Details: {0}", e.Message)); }
             }
+            finally
+            {
+                if (lockTaken) Monitor.Exit(_objectCacheDictionary);
+            }
         }
 
         private void ProcessListeners()
         {
+            bool lockTaken = false;
             try
             {
+                // The receive threads write the listener dictionary under this lock.
+                Monitor.Enter(_uDPReceiveThreads, ref lockTaken);
+
                 string filter = "Template = ?";
                 object[] args = { false };
 
@@ -544,6 +560,10 @@ namespace Fenlemex.Common.Server.Component
                 _errorHandler.WriteLogEntry(strLogEntry, EventLogEntryType.Error);
                 if (_fenlemexTraceSwitch.TraceError) { Trace.WriteLine(strLogEntry); }
             }
+            finally
+            {
+                if (lockTaken) Monitor.Exit(_uDPReceiveThreads);
+            }
         }
 
         private void ProcessUDPReceive(object threadParams)
@@ -562,7 +582,14 @@ namespace Fenlemex.Common.Server.Component
                     Byte[] rxBytes = udpState.UdpClient.Receive(ref sourceIP);
                     udpState.IPEndPoint = sourceIP;
 
-                    _uDPReceiveThreads[udpState.PortNumber] = udpState;
+                    lock (_uDPReceiveThreads)
+                    {
+                        // A listener closed meanwhile is not put back.
+                        if (udpState.UdpClient != null)
+                        {
+                            _uDPReceiveThreads[udpState.PortNumber] = udpState;
+                        }
+                    }
 
                     queue.Enqueue(rxBytes);
                 }
@@ -591,7 +618,7 @@ namespace Fenlemex.Common.Server.Component
                 {
                     Byte[] rxBytes;
 
-                    if (queue.Count > 0 && queue.TryDequeue(out rxBytes))
+                    while (queue.TryDequeue(out rxBytes))
                     {
                         ProcessRxBytes(rxBytes);
                     }
@@ -1405,10 +1432,14 @@ namespace Fenlemex.Common.Server.Component
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexIRReceiverObjectChanged);
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexLFExciterObjectChanged);
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexTagObjectChanged);
+                ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectDeletedEventArgs), CCureFenlemexObjectCreateDelete);
 
-                foreach (UDPState udpState in _uDPReceiveThreads.Values)
+                lock (_uDPReceiveThreads)
                 {
-                    udpState.Dispose();
+                    foreach (UDPState udpState in _uDPReceiveThreads.Values)
+                    {
+                        udpState.Dispose();
+                    }
                 }
 
                 if (_uDPReceiveThreads != null)

@@ -63,29 +63,14 @@ namespace TORLEVO.Enterprise.Common.Journal
 
         public NotificationType PersistOption { get; set; }
 
-        public Type JournalType { get; private set; }
+        public Type JournalType { get; set; }
 
-        public CoreMessageFormatBase Format { get; private set; }
+        public CoreMessageFormatBase Format { get; set; }
 
         /// <summary>The entry's primary object name and text, once sent.</summary>
         public string PrimaryObjectName { get; private set; }
 
         public string Text { get; private set; }
-
-        /// <summary>Sends the message of that format to the journal of that type, stamped now.</summary>
-        public static void CreateJournalTransportAndSend(Type journalType, CoreMessageFormatBase format)
-        {
-            DateTime now = DateTime.Now;
-            new JournalTransport
-            {
-                JournalType = journalType,
-                Format = format,
-                ServerUTC = now.ToUniversalTime(),
-                ServerDateTime = now,
-                MessageUTC = now.ToUniversalTime(),
-                MessageDateTime = now,
-            }.Send();
-        }
 
         /// <summary>
         /// Writes the entry: the format's DefaultFormatString filled with its values (a value marked

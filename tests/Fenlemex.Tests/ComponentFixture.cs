@@ -55,6 +55,27 @@ namespace Fenlemex.Tests
                 new[] { typeof(FenlemexELC).FullName, typeof(FenlemexIRReceiver).FullName, typeof(FenlemexLFExciter).FullName, typeof(FenlemexTag).FullName },
                 Record, NotificationReturn.Immediate);
 
+            Connect();
+        }
+
+        public FenlemexServerComponent Component { get; private set; }
+
+        /// <summary>Shuts the component down and connects a new one, as the service does after a lost connection.</summary>
+        public void Restart()
+        {
+            Component.Shutdown();
+            Connect();
+        }
+
+        /// <summary>After the last test: lets the datagrams in flight finish, then stops the component's threads.</summary>
+        public void Dispose()
+        {
+            Settle();
+            Component.Shutdown();
+        }
+
+        private void Connect()
+        {
             Component = new FenlemexServerComponent
             {
                 OpenPortCount = 3,
@@ -65,15 +86,6 @@ namespace Fenlemex.Tests
                 CleanMesDelCount = 5,
             };
             Component.Connect();
-        }
-
-        public FenlemexServerComponent Component { get; private set; }
-
-        /// <summary>After the last test: lets the datagrams in flight finish, then stops the component's threads.</summary>
-        public void Dispose()
-        {
-            Settle();
-            Component.Shutdown();
         }
 
         /// <summary>ELC C, listed first, whose port and state the listener tests change.</summary>

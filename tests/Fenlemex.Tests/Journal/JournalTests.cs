@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using LanneDex.CrossFire.Common.DataServiceLayer;
 using LanneDex.CrossFire.Common.Objects;
 using TORLEVO.Enterprise.Common.Journal;
 using Xunit;
@@ -45,6 +46,7 @@ namespace Fenlemex.Tests.Journal
             Assert.InRange(entry.MessageDateTime, start, DateTime.Now);
             JournalTransport transport = Assert.Single(JournalTransport.Sent.Skip(victor));
             Assert.Equal(new object[] { text, primaryObjectName }, new object[] { transport.Text, transport.PrimaryObjectName });
+            Assert.Equal(NotificationType.NotificationJournalMessage, transport.PersistOption);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BRAVEBEX.Enterprise.Fenlemex.Common.Objects;
 using Fenlemex.Common.Definitions;
 using LanneDex.CrossFire.Common.ClientInterfaceLayer;
@@ -137,6 +138,14 @@ namespace Fenlemex.Tests.Objects
 
             Assert.Equal(tag.TagID, readELC.LastTagID);
             Assert.Equal(elc.Name, readTag.LastLocationName);
+
+            // An object in the proxy filter context is left out of the request.
+            CCureFenlemexTag filtered = (CCureFenlemexTag)Store.FindObject(tag.ObjectKey);
+            readTag.LastLocationName = filtered.LastLocationName = null;
+            RemoteServiceRequestProxyObjectAttribute proxy = (RemoteServiceRequestProxyObjectAttribute)Attribute.GetCustomAttribute(typeof(CCureFenlemexTag), typeof(RemoteServiceRequestProxyObjectAttribute));
+            typeof(CCureFenlemexTag).GetMethod(proxy.MethodName, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[]
+                { new List<CoreDSO> { new CoreDSO(readTag), new CoreDSO(filtered) { ContextId = CCureFenlemexTag.RemoteProxyFilterContextID } }, new List<string>(), false });
+            Assert.Equal(new[] { elc.Name, "" }, new[] { readTag.LastLocationName, filtered.LastLocationName });
         }
 
         [Fact]

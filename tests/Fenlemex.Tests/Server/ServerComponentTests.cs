@@ -129,6 +129,16 @@ namespace Fenlemex.Tests.Server
         }
 
         [Fact]
+        public void ComponentShutDownAndConnectedAgainListensAndMatches()
+        {
+            _fixture.Restart();
+
+            int mark = _fixture.Mark();
+            F.Send(F.PortA, F.MacA, "000000", "Button2", "000000", F.TagID);
+            _fixture.WaitForChange(mark, "Tag", "ButtonState", FenlemexButtonState.ButtonTwo);
+        }
+
+        [Fact]
         public void FillRequestWithoutObjectsAnswersAnError()
         {
             ServerResult result = ClientServerConnection.Instance.ServiceRequest(typeof(IProxyFenlemex).FullName, "FillCCureFenlemexIRReceivers", new List<CoreDSO>(), false);
