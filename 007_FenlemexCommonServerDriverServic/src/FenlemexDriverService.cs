@@ -540,7 +540,8 @@ namespace Fenlemex.Common.Server.DriverService
 
         /// <summary>
         /// restart == true keeps the logger and both timers. Every path clears _loaded, removes
-        /// both event handlers and disposes the connection instance. OnStop passes false, a lost connection true.
+        /// both event handlers and disposes the connection instance. OnStop passes false, a lost
+        /// connection true.
         /// </summary>
         private void CleanUp(bool restart)
         {
