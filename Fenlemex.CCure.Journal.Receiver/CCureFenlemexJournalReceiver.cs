@@ -16,21 +16,21 @@ namespace Fenlemex.CCure.Journal.Receiver
             // primary object below.
             if (journalHelper.MessageObjects.Count > 0)
             {
-                LanneDex.CrossFire.Common.Objects.Journaling j = new LanneDex.CrossFire.Common.Objects.Journaling(typeof(CCureFenlemexJournal));
+                LanneDex.CrossFire.Common.Objects.Journaling journaling = new LanneDex.CrossFire.Common.Objects.Journaling(typeof(CCureFenlemexJournal));
 
-                j.NoForward = true;
+                journaling.NoForward = true;
 
                 DateTime dateTime = journalHelper.MessageTime;
 
                 // Server and message times share one source; a value of Unspecified kind is
                 // treated as local by ToUniversalTime.
-                j.ServerUTC = dateTime.ToUniversalTime();
+                journaling.ServerUTC = dateTime.ToUniversalTime();
 
-                j.ServerDateTime = dateTime;
+                journaling.ServerDateTime = dateTime;
 
-                j.MessageUTC = dateTime.ToUniversalTime();
+                journaling.MessageUTC = dateTime.ToUniversalTime();
 
-                j.MessageDateTime = dateTime;
+                journaling.MessageDateTime = dateTime;
 
                 // Log is kept for any persist option the switch does not list.
                 JournalLogProcessControlEnum processControlEnum = JournalLogProcessControlEnum.Log;
@@ -53,17 +53,17 @@ namespace Fenlemex.CCure.Journal.Receiver
                         break;
                 }
 
-                j.PersistOption = processControlEnum;
+                journaling.PersistOption = processControlEnum;
 
                 // The first message object must be a DataServiceObject with a "Name" value, or the
                 // cast or ToString throws before anything is sent.
                 LanneDex.CrossFire.Common.DataServiceLayer.DataServiceObject obj = (LanneDex.CrossFire.Common.DataServiceLayer.DataServiceObject)(journalHelper.MessageObjects[0]);
 
-                j.PrimaryObject = obj;
+                journaling.PrimaryObject = obj;
 
-                j.PrimaryObjectName = obj["Name"].ToString();
+                journaling.PrimaryObjectName = obj["Name"].ToString();
 
-                j.PrimaryObjectKey = obj.ObjectKey;
+                journaling.PrimaryObjectKey = obj.ObjectKey;
 
                 // Only the two known formats are sent; any other format value returns here, so the
                 // entry built above is dropped without Send.
@@ -74,18 +74,18 @@ namespace Fenlemex.CCure.Journal.Receiver
                         // The last argument matches the format number, 1 or 2; each key must be in
                         // the parameter dictionary, which must really be a Dictionary<string,
                         // object>, or this throws.
-                        j.SetMessageCode("TagName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["TagName"].ToString(), 1);
-                        j.SetMessageCode("PrimaryObjectName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["PrimaryObjectName"].ToString(), 1);
+                        journaling.SetMessageCode("TagName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["TagName"].ToString(), 1);
+                        journaling.SetMessageCode("PrimaryObjectName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["PrimaryObjectName"].ToString(), 1);
                         break;
                     case "FenlemexFormatString_2":
-                        j.SetMessageCode("ButtonState", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["ButtonState"].ToString(), 2);
-                        j.SetMessageCode("PrimaryObjectName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["PrimaryObjectName"].ToString(), 2);
-                        j.SetMessageCode("DetectedBy", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["DetectedBy"].ToString(), 2);
+                        journaling.SetMessageCode("ButtonState", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["ButtonState"].ToString(), 2);
+                        journaling.SetMessageCode("PrimaryObjectName", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["PrimaryObjectName"].ToString(), 2);
+                        journaling.SetMessageCode("DetectedBy", ((Dictionary<string, object>)journalHelper.MsgFormatParameterDictionary)["DetectedBy"].ToString(), 2);
                         break;
                     default:
                         return;
                 }
-                j.Send();
+                journaling.Send();
             }
             return;
         }
