@@ -66,9 +66,8 @@ namespace Fenlemex.Victor.Journal.Receiver
                     if (journalHelper.MessageObjects.Count > 0)
                     {
                         // The first message object is taken as the device that raised the message;
-                        // the double cast goes through object so the compiler accepts the
-                        // conversion, and it throws if the item is not a DataServiceObject.
-                        deviceDSO = new CoreDSO((DataServiceObject)(object)journalHelper.MessageObjects[0]);
+                        // the cast throws if the item is not a DataServiceObject.
+                        deviceDSO = new CoreDSO((DataServiceObject)journalHelper.MessageObjects[0]);
                     }
 
                     // Set the format string that we require
