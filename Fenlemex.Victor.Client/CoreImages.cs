@@ -115,8 +115,8 @@ namespace Fenlemex.Victor.Client
             {
                 // The cast yields null for any other device type, and reading its state would then
                 // throw.
-                var elc = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexIRReceiverLite;
-                switch (elc.MonitorState)
+                var irReceiver = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexIRReceiverLite;
+                switch (irReceiver.MonitorState)
                 {
                     case FenlemexIRMonitorState.Unknown:
                         {
@@ -185,8 +185,8 @@ namespace Fenlemex.Victor.Client
             {
                 // The cast yields null for any other device type, and reading its state would then
                 // throw.
-                var elc = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexLFExciterLite;
-                switch (elc.MonitorState)
+                var lfExciter = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexLFExciterLite;
+                switch (lfExciter.MonitorState)
                 {
                     case FenlemexLFMonitorState.Unknown:
                         {
@@ -256,8 +256,8 @@ namespace Fenlemex.Victor.Client
             {
                 // The cast yields null for any other device type, and reading its state would then
                 // throw.
-                var elc = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexTagLite;
-                switch (elc.MonitorState)
+                var tag = GuiStaticLibrary.GetLiteDsoFromCoreDso(_dataObject) as FenlemexTagLite;
+                switch (tag.MonitorState)
                 {
                     case FenlemexTagMonitorState.Unknown:
                         {
