@@ -68,12 +68,11 @@ namespace Fenlemex.Victor.Client
       // Enum.Parse throws on a Context string that is not a VerbContext name. When the argument is
       // absent, the default is ContextMenu.
       VerbContext context = (VerbContext)Enum.Parse(typeof(VerbContext), stringContext);
-      object nullHolder = null;
-      CoreDSO[] tags = Utilities.GetArgValue<object>(methodArgs, "Instance",  nullHolder) as CoreDSO[];
-      // tagsExist is true only for a multi-selection of two or more objects. A single selection or
+      CoreDSO[] instances = Utilities.GetArgValue<object>(methodArgs, "Instance",  null) as CoreDSO[];
+      // isMultiSelection is true only for a selection of two or more objects. A single selection or
       // a null Instance leaves it false, so Edit is offered only when exactly one object, or none,
       // is selected.
-      bool tagsExist = tags != null && tags.Length > 1;
+      bool isMultiSelection = instances != null && instances.Length > 1;
 
       List<AddInVerb> verbs = new List<AddInVerb>();
 
@@ -81,11 +80,11 @@ namespace Fenlemex.Victor.Client
       // permission key and its display string, which the context menu uses to build its items.
       if (context == VerbContext.ContextMenu || context == VerbContext.LiveGrid)
       {
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyCreate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyCreate"),  null, 0, true, null));
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyRead", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyRead"),  null, 0, true, null));
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyUpdate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyUpdate"), null, 0, true, null));
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyDelete", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyDelete"), null, 0, true, null));
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "DenyFindInMap", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("DenyFindInMap"), null, 0, true, null));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyCreate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyCreate"),  null, 0, true, null));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyRead", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyRead"),  null, 0, true, null));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyUpdate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyUpdate"), null, 0, true, null));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyDelete", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("LanneDex.CrossFire.Common.Core.DenyDelete"), null, 0, true, null));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "DenyFindInMap", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("DenyFindInMap"), null, 0, true, null));
       }
       else if (context == VerbContext.Toolbar)
       {
@@ -97,8 +96,8 @@ namespace Fenlemex.Victor.Client
         // The permission key ties each toolbar button to a right: New is checked against
         // DenyCreate and Show All against DenyRead. The group numbers 0 and 1 place the two
         // buttons in separate groups.
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyCreate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("New"), newImage, 0, true, ExecuteVerb_New));
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyRead", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("ShowAll"), showAllImage, 1, true, ExecuteVerb_ShowAll));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyCreate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("New"), newImage, 0, true, ExecuteVerb_New));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyRead", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("ShowAll"), showAllImage, 1, true, ExecuteVerb_ShowAll));
       }
       else if (context == VerbContext.GUI)
       {
@@ -109,11 +108,11 @@ namespace Fenlemex.Victor.Client
 
         // Editing works on one object at a time, so Edit is left out when several objects are
         // selected. Delete is still offered for a multi-selection.
-        if (!tagsExist)
+        if (!isMultiSelection)
         {
-          verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyUpdate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("Edit"), editImage, 0, true, ExecuteVerb_Edit));
+          verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyUpdate", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("Edit"), editImage, 0, true, ExecuteVerb_Edit));
         }
-        verbs.Add(new AddInVerb(addInName, dataType, tags, "LanneDex.CrossFire.Common.Core.DenyDelete", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("Delete"), deleteImage, 0, true, ExecuteVerb_Delete));
+        verbs.Add(new AddInVerb(addInName, dataType, instances, "LanneDex.CrossFire.Common.Core.DenyDelete", TORLEVO.Enterprise.Client.Framework.ManagedResources.FindResourceString("Delete"), deleteImage, 0, true, ExecuteVerb_Delete));
       }
 
       Utilities.SetArgValue(ref methodArgs, "Verbs", verbs);
@@ -294,7 +293,7 @@ namespace Fenlemex.Victor.Client
         // The table name includes the instance id because the add-in is marked MultiInstance. Each
         // instance therefore publishes a table with a distinct name.
         string tableName = "FenlemexAddIn." + this.InstanceId;
-        DataTable temp = Utilities.GenerateTable(tableName,
+        DataTable addInTable = Utilities.GenerateTable(tableName,
             "AddInName", "FenlemexAddIn",
             "AddInInstance", InstanceId,
             "DisplayName", displayName,
@@ -311,7 +310,7 @@ namespace Fenlemex.Victor.Client
             "RoleGroupTypeList", new string[] { "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName", "FenlemexAddInString_GroupName" },
             "RoleIconTypeList", new string[] { "FenlemexAddInImage_FenlemexELC", "FenlemexAddInImage_FenlemexIRReceiver", "FenlemexAddInImage_FenlemexLFExciter", "FenlemexAddInImage_FenlemexTag" }
             );
-        returnSet.Tables.Add(temp);
+        returnSet.Tables.Add(addInTable);
         return returnSet;
       }
     }
@@ -323,7 +322,7 @@ namespace Fenlemex.Victor.Client
     {
       // Only exciters and tags are offered as alert sources; controllers and IR receivers are not
       // listed here, so their journal messages are not mapped to alerts.
-      Type[] AlertSourceType = {typeof(FenlemexLFExciterLite), typeof(FenlemexTagLite)};
+      Type[] alertSourceTypes = {typeof(FenlemexLFExciterLite), typeof(FenlemexTagLite)};
 
       Dictionary<string, EnumInfo[]> journal2AlertMap = new Dictionary<string, EnumInfo[]>()
       {
@@ -367,7 +366,7 @@ namespace Fenlemex.Victor.Client
       };
 
 
-      Utilities.SetArgValue(ref methodArgs, "AlertSourceType", AlertSourceType);
+      Utilities.SetArgValue(ref methodArgs, "AlertSourceType", alertSourceTypes);
       // The two maps are passed as one array in a fixed order: the first holds the states that
       // raise an alert (tag detected = True), the second only supplies translated names for
       // button-state values shown with the message.
