@@ -272,7 +272,7 @@ namespace Fenlemex.Victor.Client
 
             nav = nav.SelectSingleNode("*/Args");
             if (nav != null && _dataObject != null)
-                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", (_dataObject as TORLEVO.Enterprise.Client.Core.Misc.DsoLiteBase).GetDso().ObjectIdentifier);
+                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", _dataObject.GetDso().ObjectIdentifier);
 
             return doc;
         }

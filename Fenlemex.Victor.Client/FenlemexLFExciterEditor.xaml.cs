@@ -291,7 +291,7 @@ namespace Fenlemex.Victor.Client
             {
                 // Stored under the same "DataObject" key that Initialize reads, so a restored
                 // editor reopens the same object.
-                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", ((DsoLiteBase)this._dataObject).GetDso().ObjectIdentifier);
+                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", this._dataObject.GetDso().ObjectIdentifier);
             }
 
             // Returns the updated document.

@@ -287,7 +287,7 @@ namespace Fenlemex.Victor.Client
             {
                 // Uses the "DataObject" key that Initialize reads back, so a restored editor
                 // reopens the same tag.
-                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", ((DsoLiteBase)this._dataObject).GetDso().ObjectIdentifier);
+                GuiStaticLibrary.XmlSerializeObjectIdentifier(nav, "DataObject", this._dataObject.GetDso().ObjectIdentifier);
             }
 
             // The updated document is returned.
