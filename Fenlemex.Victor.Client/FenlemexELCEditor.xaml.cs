@@ -310,7 +310,7 @@ namespace Fenlemex.Victor.Client
                 DependencyPropertyDescriptor dpd = DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexELCEditor));
                 // If DataObject is replaced later, Edit_PropertyChanged is attached to the new
                 // object as well.
-                dpd.AddValueChanged(this, _dataObjectChanged = (x, y) =>
+                dpd.AddValueChanged(this, _dataObjectChanged = (s, args) =>
                 {
                     (DataObject as TORLEVO.Enterprise.Client.Core.Misc.DsoLiteBase).PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.Edit_PropertyChanged);
                 });

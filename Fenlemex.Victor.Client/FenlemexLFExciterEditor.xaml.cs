@@ -351,7 +351,7 @@ namespace Fenlemex.Victor.Client
             {
                 // If DataObject is replaced later, Edit_PropertyChanged is also attached to the
                 // new object.
-                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexLFExciterEditor)).AddValueChanged(this, _dataObjectChanged = (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexLFExciterEditor)).AddValueChanged(this, _dataObjectChanged = (s, args) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
 
                 var nameDescription = new NameDescriptionControl(true);
                 nameDescription.MaxNameLength = 100;

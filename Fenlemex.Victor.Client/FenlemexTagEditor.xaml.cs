@@ -347,7 +347,7 @@ namespace Fenlemex.Victor.Client
             {
                 // If DataObject is replaced afterwards, Edit_PropertyChanged is hooked onto the
                 // new object as well.
-                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexTagEditor)).AddValueChanged(this, _dataObjectChanged = (param0, param1) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
+                DependencyPropertyDescriptor.FromProperty(DataObjectProperty, typeof(FenlemexTagEditor)).AddValueChanged(this, _dataObjectChanged = (s, args) => (DataObject as DsoLiteBase).PropertyChanged += Edit_PropertyChanged);
 
                 var nameDescription = new NameDescriptionControl(true);
                 nameDescription.MaxNameLength = 100;
