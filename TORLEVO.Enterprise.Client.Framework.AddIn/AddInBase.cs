@@ -1162,12 +1162,12 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataTable GetPublishedEvents(string uniqueInstance)
         {
-            DataSet a = HostSystem.AllPublishedEvents;
+            DataSet publishedEvents = HostSystem.AllPublishedEvents;
             // Published events are held in one table per instance, and a missing instance yields
             // null.
-            if (!a.Tables.Contains(uniqueInstance))
+            if (!publishedEvents.Tables.Contains(uniqueInstance))
                 return null;
-            return a.Tables[uniqueInstance];
+            return publishedEvents.Tables[uniqueInstance];
         }
 
         public DataSet AllPublishedMethods
@@ -1177,10 +1177,10 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataTable GetPublishedMethods(string uniqueInstance)
         {
-            DataSet a = HostSystem.AllPublishedMethods;
-            if (!a.Tables.Contains(uniqueInstance))
+            DataSet publishedMethods = HostSystem.AllPublishedMethods;
+            if (!publishedMethods.Tables.Contains(uniqueInstance))
                 return null;
-            return a.Tables[uniqueInstance];
+            return publishedMethods.Tables[uniqueInstance];
         }
 
         public object CreateUIElement(string guiType, string guiVerb, DataSet guiArgs)
