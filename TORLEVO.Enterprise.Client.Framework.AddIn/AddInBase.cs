@@ -1113,8 +1113,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataSet CallMethod(string uniqueInstance, string typeName, string methodName, params object[] varPairs)
         {
-            DataSet retval = Utilities.GenerateArgs(varPairs);
-            return InvokeMethod(InstanceId, uniqueInstance, typeName, methodName, retval);
+            return InvokeMethod(InstanceId, uniqueInstance, typeName, methodName, Utilities.GenerateArgs(varPairs));
         }
 
         public DataSet InvokeMethod(string callerInstance, string uniqueInstance, string typeName, string methodName, DataSet methodArgs)
@@ -1196,9 +1195,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                 )
                 Utilities.SetArgValue(ref guiArgs, "Datatype", guiType);
 
-            object retval = GetUI(guiVerb, guiArgs);
-
-            return (object)retval;
+            return GetUI(guiVerb, guiArgs);
         }
 
         public object CreateUIElement(string addinName, string uniqueInstance, string guiVerb, DataSet guiArgs)
