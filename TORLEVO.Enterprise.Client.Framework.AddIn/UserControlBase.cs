@@ -1213,10 +1213,8 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
 			DataSet argData = Utilities.GenerateArgs(varPairs);
 
-			DataSet result = this.InvokeMethod(this.InstanceId, uniqueInstance, typeName,
+			return this.InvokeMethod(this.InstanceId, uniqueInstance, typeName,
 				methodName, argData);
-
-			return result;
 		}
 
 		/// <summary>Call another AddIn's Asynchronous Method.</summary>
@@ -1240,11 +1238,9 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
 			// The callback goes to this same instance. callbackType and callbackMethod name the
 			// handler on this control that receives completion.
-			bool result = this.InvokeAsyncMethod(InstanceId, uniqueInstance, typeName,
+			return this.InvokeAsyncMethod(InstanceId, uniqueInstance, typeName,
 				methodName, Utilities.GenerateArgs(varPairs), this.InstanceId, callbackType,
 				callbackMethod);
-
-			return result;
 		}
 		#endregion
 	}
