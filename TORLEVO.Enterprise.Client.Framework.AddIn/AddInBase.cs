@@ -342,14 +342,14 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                     DataSet retval = new DataSet("AddInInfo");
                     retval.Locale = CultureInfo.InvariantCulture;
                     retval.Tables.Add(InstanceId);
-                    DataTable datatable0 = retval.Tables[0];
-                    datatable0.Locale = CultureInfo.InvariantCulture;
-                    datatable0.Columns.Add("AddInName", "".GetType());
-                    datatable0.Columns.Add("AddInInstance", "".GetType());
-                    datatable0.Columns.Add("DisplayName", "".GetType());
-                    datatable0.Columns.Add("TypeList", typeof(Type[]));
-                    datatable0.Columns.Add("MultiInstance", true.GetType());
-                    datatable0.Columns.Add("Unloadable", true.GetType());
+                    DataTable infoTable = retval.Tables[0];
+                    infoTable.Locale = CultureInfo.InvariantCulture;
+                    infoTable.Columns.Add("AddInName", "".GetType());
+                    infoTable.Columns.Add("AddInInstance", "".GetType());
+                    infoTable.Columns.Add("DisplayName", "".GetType());
+                    infoTable.Columns.Add("TypeList", typeof(Type[]));
+                    infoTable.Columns.Add("MultiInstance", true.GetType());
+                    infoTable.Columns.Add("Unloadable", true.GetType());
                     return retval;
             }
         }
