@@ -342,14 +342,14 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                     DataSet retval = new DataSet("AddInInfo");
                     retval.Locale = CultureInfo.InvariantCulture;
                     retval.Tables.Add(InstanceId);
-                    DataTable datatable0 = retval.Tables[0];
-                    datatable0.Locale = CultureInfo.InvariantCulture;
-                    datatable0.Columns.Add("AddInName", "".GetType());
-                    datatable0.Columns.Add("AddInInstance", "".GetType());
-                    datatable0.Columns.Add("DisplayName", "".GetType());
-                    datatable0.Columns.Add("TypeList", typeof(Type[]));
-                    datatable0.Columns.Add("MultiInstance", true.GetType());
-                    datatable0.Columns.Add("Unloadable", true.GetType());
+                    DataTable infoTable = retval.Tables[0];
+                    infoTable.Locale = CultureInfo.InvariantCulture;
+                    infoTable.Columns.Add("AddInName", "".GetType());
+                    infoTable.Columns.Add("AddInInstance", "".GetType());
+                    infoTable.Columns.Add("DisplayName", "".GetType());
+                    infoTable.Columns.Add("TypeList", typeof(Type[]));
+                    infoTable.Columns.Add("MultiInstance", true.GetType());
+                    infoTable.Columns.Add("Unloadable", true.GetType());
                     return retval;
             }
         }
@@ -1113,8 +1113,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataSet CallMethod(string uniqueInstance, string typeName, string methodName, params object[] varPairs)
         {
-            DataSet retval = Utilities.GenerateArgs(varPairs);
-            return InvokeMethod(InstanceId, uniqueInstance, typeName, methodName, retval);
+            return InvokeMethod(InstanceId, uniqueInstance, typeName, methodName, Utilities.GenerateArgs(varPairs));
         }
 
         public DataSet InvokeMethod(string callerInstance, string uniqueInstance, string typeName, string methodName, DataSet methodArgs)
@@ -1162,12 +1161,12 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataTable GetPublishedEvents(string uniqueInstance)
         {
-            DataSet a = HostSystem.AllPublishedEvents;
+            DataSet publishedEvents = HostSystem.AllPublishedEvents;
             // Published events are held in one table per instance, and a missing instance yields
             // null.
-            if (!a.Tables.Contains(uniqueInstance))
+            if (!publishedEvents.Tables.Contains(uniqueInstance))
                 return null;
-            return a.Tables[uniqueInstance];
+            return publishedEvents.Tables[uniqueInstance];
         }
 
         public DataSet AllPublishedMethods
@@ -1177,10 +1176,10 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
 
         public DataTable GetPublishedMethods(string uniqueInstance)
         {
-            DataSet a = HostSystem.AllPublishedMethods;
-            if (!a.Tables.Contains(uniqueInstance))
+            DataSet publishedMethods = HostSystem.AllPublishedMethods;
+            if (!publishedMethods.Tables.Contains(uniqueInstance))
                 return null;
-            return a.Tables[uniqueInstance];
+            return publishedMethods.Tables[uniqueInstance];
         }
 
         public object CreateUIElement(string guiType, string guiVerb, DataSet guiArgs)
@@ -1196,9 +1195,7 @@ namespace TORLEVO.Enterprise.Client.Framework.AddIn
                 )
                 Utilities.SetArgValue(ref guiArgs, "Datatype", guiType);
 
-            object retval = GetUI(guiVerb, guiArgs);
-
-            return (object)retval;
+            return GetUI(guiVerb, guiArgs);
         }
 
         public object CreateUIElement(string addinName, string uniqueInstance, string guiVerb, DataSet guiArgs)
