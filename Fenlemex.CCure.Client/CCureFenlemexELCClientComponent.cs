@@ -68,7 +68,7 @@ namespace Fenlemex.CCure.Client
 					CCureFenlemexELC item = base.DataObjects[0] as CCureFenlemexELC;
 					if (item != null)
 					{
-						stateEnumValue = (int)((FenlemexELC)item).MonitorState;
+						stateEnumValue = (int)item.MonitorState;
 					}
 				}
 				// A base image wins, and the local pictures are the fallback.

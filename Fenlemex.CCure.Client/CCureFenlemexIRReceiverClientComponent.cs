@@ -68,7 +68,7 @@ namespace Fenlemex.CCure.Client
 					CCureFenlemexIRReceiver item = base.DataObjects[0] as CCureFenlemexIRReceiver;
 					if (item != null)
 					{
-						stateEnumValue = (int)((FenlemexIRReceiver)item).MonitorState;
+						stateEnumValue = (int)item.MonitorState;
 					}
 				}
 				// A base image wins, and the local pictures are the fallback.

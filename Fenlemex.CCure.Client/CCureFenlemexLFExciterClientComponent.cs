@@ -65,7 +65,7 @@ namespace Fenlemex.CCure.Client
         {
           var exciter = DataObjects[0] as CCureFenlemexLFExciter;
           if (exciter != null)
-            stateEnumValue = (int)((FenlemexLFExciter)exciter).MonitorState;
+            stateEnumValue = (int)exciter.MonitorState;
         }
 
         // An image from the base component wins; this device's own resources are only the

@@ -41,7 +41,7 @@ namespace Fenlemex.CCure.Client {
                 if (this.DataObjects.Count == 1) {
                     LanneDex.NextGen.Fenlemex.Common.Objects.CCureFenlemexTag tag = this.DataObjects[0] as LanneDex.NextGen.Fenlemex.Common.Objects.CCureFenlemexTag;
                     if (tag != null) {
-                        stateEnumValue = (int)((BRAVEBEX.Enterprise.Fenlemex.Common.Objects.FenlemexTag)tag).MonitorState;
+                        stateEnumValue = (int)tag.MonitorState;
                     }
                 }
                 image = base.StateImage(stateEnumValue, defaults);
