@@ -52,8 +52,7 @@ namespace Fenlemex.CCure.Client {
             if (defaults || image == null) {
                 // An exception here is swallowed, and the method returns null.
                 try {
-                    Common.Definitions.FenlemexTagMonitorState element = ((Common.Definitions.FenlemexTagMonitorState)(stateEnumValue));
-                    switch (((Common.Definitions.FenlemexTagMonitorState)(element))) {
+                    switch ((Common.Definitions.FenlemexTagMonitorState)stateEnumValue) {
                             
                         case Common.Definitions.FenlemexTagMonitorState.NotAvailable:
                             return Properties.Resources.FenlemexTag_Unknown;
