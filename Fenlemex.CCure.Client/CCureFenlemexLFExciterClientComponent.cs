@@ -70,9 +70,9 @@ namespace Fenlemex.CCure.Client
 
         // An image from the base component wins; this device's own resources are only the
         // fallback, and are used directly when defaults are requested.
-        var state = base.StateImage(stateEnumValue, defaults);
-        if (state != null)
-          return state;
+        var image = base.StateImage(stateEnumValue, defaults);
+        if (image != null)
+          return image;
       }
 
       try
