@@ -26,7 +26,7 @@ namespace Fenlemex.CCure.Client
                 this.InitializeComponent();
 
                 // At design time the Load handler is never attached, so the designer never reaches
-                // the casts of _dataObject made on Load.
+                // the reads of _dataObject made on Load.
                 if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 {
                     return;
@@ -137,7 +137,7 @@ namespace Fenlemex.CCure.Client
             {
                 // Templates skip the address format and trigger checks, but still go through both
                 // uniqueness checks below.
-                if (!((FenlemexIRReceiver)_dataObject).Template)
+                if (!_dataObject.Template)
                 {
                     if (!BRAVEBEX.Enterprise.Fenlemex.Common.Objects.Validations.IsAddressValid(this.textBoxAddress.Text))
                     {
@@ -215,7 +215,7 @@ namespace Fenlemex.CCure.Client
             {
                 // For templates the triggers tab is removed and _triggers is never created, so
                 // nothing here may depend on _triggers being set.
-                if (((FenlemexIRReceiver)_dataObject).Template)
+                if (_dataObject.Template)
                     LoadTemplateEditor();
                 else
                 {
@@ -265,7 +265,7 @@ namespace Fenlemex.CCure.Client
                     // control takes it here.
                     this._triggers.DataObject = this.DataObject;
                     // Only ActivateEvent actions can be added as triggers.
-                    this._triggers.AddActionConstraint(typeof(LanneDex.CrossFire.Client.Actions.ActivateEvent), true, (string)null, new object[0], false);
+                    this._triggers.AddActionConstraint(typeof(LanneDex.CrossFire.Client.Actions.ActivateEvent), true, null, new object[0], false);
                     this.groupBoxTriggers.Controls.Add(this._triggers);
                 }
             }
