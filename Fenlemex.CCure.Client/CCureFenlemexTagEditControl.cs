@@ -220,7 +220,7 @@ namespace Fenlemex.CCure.Client
 
                     _triggers.Dock = DockStyle.Fill;
 
-                    _triggers.ActionFilterType = (ActionFilterTypes)0xFFFF; //Include all categories
+                    _triggers.ActionFilterType = ActionFilterTypes.AllActions; //Include all categories
 
                     _triggers.EnablePropertyValueColumns = true;
                     _triggers.EnableScheduleColumn = false;
