@@ -65,14 +65,14 @@ namespace Fenlemex.CCure.Client
         {
           var exciter = DataObjects[0] as CCureFenlemexLFExciter;
           if (exciter != null)
-            stateEnumValue = (int)((FenlemexLFExciter)exciter).MonitorState;
+            stateEnumValue = (int)exciter.MonitorState;
         }
 
         // An image from the base component wins; this device's own resources are only the
         // fallback, and are used directly when defaults are requested.
-        var state = base.StateImage(stateEnumValue, defaults);
-        if (state != null)
-          return state;
+        var image = base.StateImage(stateEnumValue, defaults);
+        if (image != null)
+          return image;
       }
 
       try

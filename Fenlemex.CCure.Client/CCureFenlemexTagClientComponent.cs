@@ -41,7 +41,7 @@ namespace Fenlemex.CCure.Client {
                 if (this.DataObjects.Count == 1) {
                     LanneDex.NextGen.Fenlemex.Common.Objects.CCureFenlemexTag tag = this.DataObjects[0] as LanneDex.NextGen.Fenlemex.Common.Objects.CCureFenlemexTag;
                     if (tag != null) {
-                        stateEnumValue = (int)((BRAVEBEX.Enterprise.Fenlemex.Common.Objects.FenlemexTag)tag).MonitorState;
+                        stateEnumValue = (int)tag.MonitorState;
                     }
                 }
                 image = base.StateImage(stateEnumValue, defaults);
@@ -52,8 +52,7 @@ namespace Fenlemex.CCure.Client {
             if (defaults || image == null) {
                 // An exception here is swallowed, and the method returns null.
                 try {
-                    Common.Definitions.FenlemexTagMonitorState element = ((Common.Definitions.FenlemexTagMonitorState)(stateEnumValue));
-                    switch (((Common.Definitions.FenlemexTagMonitorState)(element))) {
+                    switch ((Common.Definitions.FenlemexTagMonitorState)stateEnumValue) {
                             
                         case Common.Definitions.FenlemexTagMonitorState.NotAvailable:
                             return Properties.Resources.FenlemexTag_Unknown;
