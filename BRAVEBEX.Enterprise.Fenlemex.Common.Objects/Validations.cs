@@ -85,13 +85,13 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
             return false;
         }
 
-        // AddressProp is the property to check, e.g. "Name" or "TagID"
-        public static bool IsPropertyUnique(DataServiceObject dsObject, string addressProp)
+        // propertyName is the property to check, e.g. "Name" or "TagID"
+        public static bool IsPropertyUnique(DataServiceObject dsObject, string propertyName)
         {
             ClientServerConnection csConnection = ClientServerConnection.Instance;
             DataServiceCollection items;
 
-            items = (DataServiceCollection)csConnection.FindCollection(dsObject.ClassType, addressProp + "=?", dsObject[addressProp]);
+            items = (DataServiceCollection)csConnection.FindCollection(dsObject.ClassType, propertyName + "=?", dsObject[propertyName]);
 
             if (items == null)
             {
@@ -100,7 +100,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
 
             foreach (DataServiceObject item in items)
             {
-                if (String.Compare(dsObject[addressProp].ToString(), item[addressProp].ToString()) == 0)
+                if (String.Compare(dsObject[propertyName].ToString(), item[propertyName].ToString()) == 0)
                 {
                     // We could have a duplicate key (from the db lookup's perspective).  Only a different
                     // object with the same value makes the property not unique.
