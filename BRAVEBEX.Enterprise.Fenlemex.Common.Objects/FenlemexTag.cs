@@ -35,19 +35,19 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
                 if (Validations.IsAddressValid(this.TagID) != true)
                 {
                     DataServiceException ex = new DataServiceException("Invalid Address", this.ClassType);
-                    ex.ReasonCode = (DataServiceLayerExceptionCode)1;
+                    ex.ReasonCode = DataServiceLayerExceptionCode.ValidationFailure;
                     throw ex;
                 }
                 if (Validations.IsPropertyUnique(this, "Name") != true)
                 {
                     DataServiceException ex = new DataServiceException("Name Not Unique", this.ClassType);
-                    ex.ReasonCode = (DataServiceLayerExceptionCode)3;
+                    ex.ReasonCode = DataServiceLayerExceptionCode.PropertyFailure;
                     throw ex;
                 }
                 if (Validations.IsPropertyUnique(this, "TagID") != true)
                 {
                     DataServiceException ex = new DataServiceException("Port Number Not Unique", this.ClassType);
-                    ex.ReasonCode = (DataServiceLayerExceptionCode)3;
+                    ex.ReasonCode = DataServiceLayerExceptionCode.PropertyFailure;
                     throw ex;
                 }
             }
@@ -301,7 +301,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
 
         [PropertyCacheEnabled("ButtonState")]
         [MonitorState]
-        [NoAuditDetail((NoAuditDetailAttributeOptions)3)]
+        [NoAuditDetail(NoAuditDetailAttributeOptions.AllClients | NoAuditDetailAttributeOptions.AllOperators)]
         public virtual FenlemexTagMonitorState MonitorState
         {
             get
@@ -337,7 +337,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
         }
 
         [PropertyCacheEnabled]
-        [NoAuditDetail((NoAuditDetailAttributeOptions)3)]
+        [NoAuditDetail(NoAuditDetailAttributeOptions.AllClients | NoAuditDetailAttributeOptions.AllOperators)]
         public virtual string LastLocationID
         {
             get
@@ -358,7 +358,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
             }
         }
 
-        [NoAuditDetail((NoAuditDetailAttributeOptions)3)]
+        [NoAuditDetail(NoAuditDetailAttributeOptions.AllClients | NoAuditDetailAttributeOptions.AllOperators)]
         [PropertyCacheEnabled]
         public virtual string LastLocationName
         {
@@ -381,7 +381,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
         }
 
         [PropertyCacheEnabled]
-        [NoAuditDetail((NoAuditDetailAttributeOptions)3)]
+        [NoAuditDetail(NoAuditDetailAttributeOptions.AllClients | NoAuditDetailAttributeOptions.AllOperators)]
         public virtual FenlemexButtonState ButtonState
         {
             get
