@@ -89,7 +89,7 @@ namespace BRAVEBEX.Enterprise.Fenlemex.Common.Objects
 
                 if (obj == null)
                 {
-                    return new Guid("00000000-0000-0000-0000-000000000000");
+                    return Guid.Empty;
                 }
 
                 return (Guid)obj;
