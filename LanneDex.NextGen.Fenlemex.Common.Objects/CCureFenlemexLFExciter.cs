@@ -76,7 +76,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         // Assumes the key is an ObjectIdentifier whose first value is an int ID;
                         // any other key shape throws here with an exception other than
                         // DataServiceException, which the catch below does not handle.
-                        var parameters = new object[] { (int)((object[])((ObjectIdentifier)ObjectKey).Values)[0], ObjectKey.ClassType.FullName };
+                        var parameters = new object[] { (int)ObjectKey.Values[0], ObjectKey.ClassType.FullName };
                         var actionItems = ClientServerConnection.Instance.FindCollection(typeof(ActionItem), query, parameters) as IDataServiceCollection;
                         if (actionItems != null)
                         {

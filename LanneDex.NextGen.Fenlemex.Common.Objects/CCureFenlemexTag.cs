@@ -71,7 +71,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         var query = "SourceID = ? and SourceType = ?";
                         // Requires an ObjectIdentifier key whose first value is an int, otherwise
                         // the cast throws.
-                        var parameters = new object[] { (int)((object[])((ObjectIdentifier)ObjectKey).Values)[0], ObjectKey.ClassType.FullName };
+                        var parameters = new object[] { (int)ObjectKey.Values[0], ObjectKey.ClassType.FullName };
                         var actionItems = ClientServerConnection.Instance.FindCollection(typeof(ActionItem), query, parameters) as IDataServiceCollection;
                         if (actionItems != null)
                         {
