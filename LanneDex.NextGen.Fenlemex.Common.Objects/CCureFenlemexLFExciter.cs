@@ -76,7 +76,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         // Assumes the key is an ObjectIdentifier whose first value is an int ID;
                         // any other key shape throws here with an exception other than
                         // DataServiceException, which the catch below does not handle.
-                        var parameters = new object[] { (int)((object[])((ObjectIdentifier)ObjectKey).Values)[0], ObjectKey.ClassType.FullName };
+                        var parameters = new object[] { (int)ObjectKey.Values[0], ObjectKey.ClassType.FullName };
                         var actionItems = ClientServerConnection.Instance.FindCollection(typeof(ActionItem), query, parameters) as IDataServiceCollection;
                         if (actionItems != null)
                         {
@@ -123,9 +123,9 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         var parameters = new object[] { false };
                         // CollectionOptions.Count requests a count-only collection, so the records
                         // themselves are not loaded.
-                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count))
+                        using (var nonTemplateExciters = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count))
                         {
-                            if (actionItems.Count >= _maxObjectCount)
+                            if (nonTemplateExciters.Count >= _maxObjectCount)
                             {
                                 throw new DataServiceException("Max Objects Reached", ClassType)
                                 { ReasonCode = DataServiceLayerExceptionCode.GeneralError };

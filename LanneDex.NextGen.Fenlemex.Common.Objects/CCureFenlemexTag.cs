@@ -71,7 +71,7 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         var query = "SourceID = ? and SourceType = ?";
                         // Requires an ObjectIdentifier key whose first value is an int, otherwise
                         // the cast throws.
-                        var parameters = new object[] { (int)((object[])((ObjectIdentifier)ObjectKey).Values)[0], ObjectKey.ClassType.FullName };
+                        var parameters = new object[] { (int)ObjectKey.Values[0], ObjectKey.ClassType.FullName };
                         var actionItems = ClientServerConnection.Instance.FindCollection(typeof(ActionItem), query, parameters) as IDataServiceCollection;
                         if (actionItems != null)
                         {
@@ -113,9 +113,9 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     {
                         var query = "Template = ?";
                         var parameters = new object[] { false };
-                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count))
+                        using (var nonTemplateTags = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count))
                         {
-                            if (actionItems.Count >= _maxObjectCount)
+                            if (nonTemplateTags.Count >= _maxObjectCount)
                             {
                                 throw new DataServiceException("Max Objects Reached", ClassType)
                                 { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
