@@ -123,9 +123,9 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                         var parameters = new object[] { false };
                         // CollectionOptions.Count requests a count-only collection, so the records
                         // themselves are not loaded.
-                        using (var nonTemplateExciters = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count))
+                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexLFExciter), query, parameters, null, CollectionOptions.Count))
                         {
-                            if (nonTemplateExciters.Count >= _maxObjectCount)
+                            if (actionItems.Count >= _maxObjectCount)
                             {
                                 throw new DataServiceException("Max Objects Reached", ClassType)
                                 { ReasonCode = DataServiceLayerExceptionCode.GeneralError };

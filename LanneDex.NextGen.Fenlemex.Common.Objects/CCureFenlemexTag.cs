@@ -113,9 +113,9 @@ namespace LanneDex.NextGen.Fenlemex.Common.Objects
                     {
                         var query = "Template = ?";
                         var parameters = new object[] { false };
-                        using (var nonTemplateTags = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count))
+                        using (var actionItems = (DataServiceCollection)ClientServerConnection.Instance.FindCollection(typeof(CCureFenlemexTag), query, parameters, null, CollectionOptions.Count))
                         {
-                            if (nonTemplateTags.Count >= _maxObjectCount)
+                            if (actionItems.Count >= _maxObjectCount)
                             {
                                 throw new DataServiceException("Max Objects Reached", ClassType)
                                 { ReasonCode = DataServiceLayerExceptionCode.GeneralError };
