@@ -44,7 +44,7 @@ namespace Fenlemex.Common.Server.Component
         private static Dictionary<string, ELCFeedback> _messageDictionary = new Dictionary<string, ELCFeedback>();
         private Dictionary<ObjectKey, DataServiceObject> _objectDictionary;
         private static Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>> _objectCacheDictionary = new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
-        private Thread _processProcessRxBytesQueueThread;
+        private Thread _processRxBytesQueueThread;
         private Thread _cleanMessageDictionaryThread;
 
         // Runtime Settings
@@ -573,8 +573,8 @@ namespace Fenlemex.Common.Server.Component
                 UDPState udpState = (UDPState)threadParams;
 
                 ConcurrentQueue<Byte[]> queue = new ConcurrentQueue<Byte[]>();
-                _processProcessRxBytesQueueThread = new Thread(ProcessRxBytesQueue);
-                _processProcessRxBytesQueueThread.Start(queue);
+                _processRxBytesQueueThread = new Thread(ProcessRxBytesQueue);
+                _processRxBytesQueueThread.Start(queue);
 
                 while (!_shutDown)
                 {
