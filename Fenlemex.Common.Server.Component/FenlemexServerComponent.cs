@@ -40,7 +40,7 @@ namespace Fenlemex.Common.Server.Component
         public override String InstallerDescription { get { return "Windows Service for Fenlemex Driver"; } }
         public override String InstallerServiceName { get { return "FenlemexDriverService"; } }
 
-        private static Dictionary<int, UDPState> _uDPReceiveThreads = new Dictionary<int, UDPState>();
+        private static Dictionary<int, UDPState> _udpReceiveThreads = new Dictionary<int, UDPState>();
         private static Dictionary<string, ELCFeedback> _messageDictionary = new Dictionary<string, ELCFeedback>();
         private Dictionary<ObjectKey, DataServiceObject> _objectDictionary;
         private static Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>> _objectCacheDictionary = new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
@@ -349,7 +349,7 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 // A component shut down before this one left the shared dictionaries null.
-                _uDPReceiveThreads = _uDPReceiveThreads ?? new Dictionary<int, UDPState>();
+                _udpReceiveThreads = _udpReceiveThreads ?? new Dictionary<int, UDPState>();
                 _messageDictionary = _messageDictionary ?? new Dictionary<string, ELCFeedback>();
                 _objectCacheDictionary = _objectCacheDictionary ?? new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
 
@@ -478,7 +478,7 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 // The receive threads write the listener dictionary under this lock.
-                Monitor.Enter(_uDPReceiveThreads, ref lockTaken);
+                Monitor.Enter(_udpReceiveThreads, ref lockTaken);
 
                 string filter = "Template = ?";
                 object[] args = { false };
@@ -509,7 +509,7 @@ namespace Fenlemex.Common.Server.Component
                     }
                 }
 
-                foreach (KeyValuePair<int, UDPState> threadParams in _uDPReceiveThreads)
+                foreach (KeyValuePair<int, UDPState> threadParams in _udpReceiveThreads)
                 {
                     if (!portNumbers.Contains(threadParams.Key) && threadParams.Value.UDPReceiveThread.ThreadState == System.Threading.ThreadState.Running)
                     {
@@ -522,8 +522,8 @@ namespace Fenlemex.Common.Server.Component
                     try
                     {
                         Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Closing UDP Port Number: {0}", portNumber));
-                        _uDPReceiveThreads[portNumber].Dispose();
-                        _uDPReceiveThreads.Remove(portNumber);
+                        _udpReceiveThreads[portNumber].Dispose();
+                        _udpReceiveThreads.Remove(portNumber);
                     }
                     catch (Exception)
                     {
@@ -532,7 +532,7 @@ namespace Fenlemex.Common.Server.Component
 
                 foreach (int portNumber in portNumbers)
                 {
-                    if (!_uDPReceiveThreads.ContainsKey(portNumber))
+                    if (!_udpReceiveThreads.ContainsKey(portNumber))
                     {
                         UDPState udpState = new UDPState();
 
@@ -542,7 +542,7 @@ namespace Fenlemex.Common.Server.Component
                         udpState.UDPReceiveThread = new Thread(ProcessUDPReceive);
                         udpState.UDPReceiveThread.Start(udpState);
 
-                        _uDPReceiveThreads.Add(udpState.PortNumber, udpState);
+                        _udpReceiveThreads.Add(udpState.PortNumber, udpState);
 
                         Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Listening on UDP Port Number: {0}", portNumber));
                     }
@@ -562,7 +562,7 @@ namespace Fenlemex.Common.Server.Component
             }
             finally
             {
-                if (lockTaken) Monitor.Exit(_uDPReceiveThreads);
+                if (lockTaken) Monitor.Exit(_udpReceiveThreads);
             }
         }
 
@@ -582,12 +582,12 @@ namespace Fenlemex.Common.Server.Component
                     Byte[] rxBytes = udpState.UdpClient.Receive(ref sourceIP);
                     udpState.IPEndPoint = sourceIP;
 
-                    lock (_uDPReceiveThreads)
+                    lock (_udpReceiveThreads)
                     {
                         // A listener closed meanwhile is not put back.
                         if (udpState.UdpClient != null)
                         {
-                            _uDPReceiveThreads[udpState.PortNumber] = udpState;
+                            _udpReceiveThreads[udpState.PortNumber] = udpState;
                         }
                     }
 
@@ -1434,17 +1434,17 @@ namespace Fenlemex.Common.Server.Component
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexTagObjectChanged);
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectDeletedEventArgs), CCureFenlemexObjectCreateDelete);
 
-                lock (_uDPReceiveThreads)
+                lock (_udpReceiveThreads)
                 {
-                    foreach (UDPState udpState in _uDPReceiveThreads.Values)
+                    foreach (UDPState udpState in _udpReceiveThreads.Values)
                     {
                         udpState.Dispose();
                     }
                 }
 
-                if (_uDPReceiveThreads != null)
+                if (_udpReceiveThreads != null)
                 {
-                    _uDPReceiveThreads = null;
+                    _udpReceiveThreads = null;
                 }
                 if (_messageDictionary != null)
                 {
