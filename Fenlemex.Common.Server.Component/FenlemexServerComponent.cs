@@ -1352,20 +1352,20 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 DataServiceObject dsObject = GetDSOFromCacheByObjectKey(objectKey);
-                List<PropertyChangedEventArgs> p = new List<PropertyChangedEventArgs>();
+                List<PropertyChangedEventArgs> changedProperties = new List<PropertyChangedEventArgs>();
 
                 int i = 0;
 
                 foreach (string property in properties)
                 {
-                    p.Add(new PropertyChangedEventArgs(property, dsObject[property], values[i]));
+                    changedProperties.Add(new PropertyChangedEventArgs(property, dsObject[property], values[i]));
                     dsObject[property] = values[i];
                     i++;
                 }
 
                 WriteDSOToCache(dsObject);
 
-                response = ClientServerConnection.Instance.Notify(dsObject, new ObjectChangedEventArgs(objectKey.ClassType, Guid.NewGuid(), "", p.ToArray()), false, NotificationType.NotifyAll);
+                response = ClientServerConnection.Instance.Notify(dsObject, new ObjectChangedEventArgs(objectKey.ClassType, Guid.NewGuid(), "", changedProperties.ToArray()), false, NotificationType.NotifyAll);
             }
             catch (Exception e)
             {
