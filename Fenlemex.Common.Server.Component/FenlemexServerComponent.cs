@@ -1051,11 +1051,11 @@ namespace Fenlemex.Common.Server.Component
             }
         }
 
-        private void UpdateCCureFenlemexTagPropertyStatus(ObjectKey objectKey, FenlemexButtonState buttonState, string lastLocationID, string LastLocationName, ObjectIdentifier primaryObjectIdentifier, string primaryObjectName, string fenlemexDetectedBy)
+        private void UpdateCCureFenlemexTagPropertyStatus(ObjectKey objectKey, FenlemexButtonState buttonState, string lastLocationID, string lastLocationName, ObjectIdentifier primaryObjectIdentifier, string primaryObjectName, string fenlemexDetectedBy)
         {
             try
             {
-                UpdateObject(objectKey, new string[] { "ButtonState", "LastLocationID", "LastLocationName" }, new object[] { buttonState, lastLocationID, LastLocationName });
+                UpdateObject(objectKey, new string[] { "ButtonState", "LastLocationID", "LastLocationName" }, new object[] { buttonState, lastLocationID, lastLocationName });
 
                 if (buttonState != FenlemexButtonState.None)
                 {
