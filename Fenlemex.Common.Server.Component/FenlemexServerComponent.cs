@@ -1169,7 +1169,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso.ObjectKey == objectKey);
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso.ObjectKey == objectKey);
                         if (results.Count() > 0)
                         {
                             return results.First();
@@ -1202,7 +1202,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
                         if (results.Count() > 0)
                         {
                             return new CoreDSO(results.First());
@@ -1236,7 +1236,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
                         if (results.Count() > 0)
                         {
                             return results.First();
@@ -1390,7 +1390,7 @@ namespace Fenlemex.Common.Server.Component
                             try
                             {
                                 Monitor.Enter(_messageDictionary, ref lockTaken);
-                                var oldestFirst = _messageDictionary.Cast<KeyValuePair<string, ELCFeedback>>()
+                                var oldestFirst = _messageDictionary
                                     .Where(message => message.Value != null && (DateTime.Now.ToUniversalTime() - message.Value.DateTime).TotalSeconds > _dupMesFilTime)
                                     .OrderBy(message => message.Value.DateTime);
 
