@@ -90,8 +90,8 @@ namespace Fenlemex.Common.Server.Component
         public string GenerateXMLKey()
         {
             XmlDocument feedbackDoc = new XmlDocument();
-            StringWriter st = new StringWriter();
-            XmlTextWriter csvDoc = new XmlTextWriter(st);
+            StringWriter stringWriter = new StringWriter();
+            XmlTextWriter xmlWriter = new XmlTextWriter(stringWriter);
 
             XmlNode mainNode = feedbackDoc.CreateElement("Fenlemex");
             feedbackDoc.AppendChild(mainNode);
@@ -112,8 +112,8 @@ namespace Fenlemex.Common.Server.Component
 
 
             // No XmlDeclaration node is added, so the output starts directly at the root element.
-            feedbackDoc.WriteTo(csvDoc);
-            return st.ToString();
+            feedbackDoc.WriteTo(xmlWriter);
+            return stringWriter.ToString();
         }
 
         public string DeviceId { get { return _deviceId; } set { _deviceId = value; } }
