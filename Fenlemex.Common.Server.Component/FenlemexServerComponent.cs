@@ -40,11 +40,11 @@ namespace Fenlemex.Common.Server.Component
         public override String InstallerDescription { get { return "Windows Service for Fenlemex Driver"; } }
         public override String InstallerServiceName { get { return "FenlemexDriverService"; } }
 
-        private static Dictionary<int, UDPState> _uDPReceiveThreads = new Dictionary<int, UDPState>();
+        private static Dictionary<int, UDPState> _udpReceiveThreads = new Dictionary<int, UDPState>();
         private static Dictionary<string, ELCFeedback> _messageDictionary = new Dictionary<string, ELCFeedback>();
         private Dictionary<ObjectKey, DataServiceObject> _objectDictionary;
         private static Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>> _objectCacheDictionary = new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
-        private Thread _processProcessRxBytesQueueThread;
+        private Thread _processRxBytesQueueThread;
         private Thread _cleanMessageDictionaryThread;
 
         // Runtime Settings
@@ -349,7 +349,7 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 // A component shut down before this one left the shared dictionaries null.
-                _uDPReceiveThreads = _uDPReceiveThreads ?? new Dictionary<int, UDPState>();
+                _udpReceiveThreads = _udpReceiveThreads ?? new Dictionary<int, UDPState>();
                 _messageDictionary = _messageDictionary ?? new Dictionary<string, ELCFeedback>();
                 _objectCacheDictionary = _objectCacheDictionary ?? new Dictionary<Type, Dictionary<ObjectKey, DataServiceObject>>();
 
@@ -478,7 +478,7 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 // The receive threads write the listener dictionary under this lock.
-                Monitor.Enter(_uDPReceiveThreads, ref lockTaken);
+                Monitor.Enter(_udpReceiveThreads, ref lockTaken);
 
                 string filter = "Template = ?";
                 object[] args = { false };
@@ -509,7 +509,7 @@ namespace Fenlemex.Common.Server.Component
                     }
                 }
 
-                foreach (KeyValuePair<int, UDPState> threadParams in _uDPReceiveThreads)
+                foreach (KeyValuePair<int, UDPState> threadParams in _udpReceiveThreads)
                 {
                     if (!portNumbers.Contains(threadParams.Key) && threadParams.Value.UDPReceiveThread.ThreadState == System.Threading.ThreadState.Running)
                     {
@@ -522,8 +522,8 @@ namespace Fenlemex.Common.Server.Component
                     try
                     {
                         Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Closing UDP Port Number: {0}", portNumber));
-                        _uDPReceiveThreads[portNumber].Dispose();
-                        _uDPReceiveThreads.Remove(portNumber);
+                        _udpReceiveThreads[portNumber].Dispose();
+                        _udpReceiveThreads.Remove(portNumber);
                     }
                     catch (Exception)
                     {
@@ -532,7 +532,7 @@ namespace Fenlemex.Common.Server.Component
 
                 foreach (int portNumber in portNumbers)
                 {
-                    if (!_uDPReceiveThreads.ContainsKey(portNumber))
+                    if (!_udpReceiveThreads.ContainsKey(portNumber))
                     {
                         UDPState udpState = new UDPState();
 
@@ -542,7 +542,7 @@ namespace Fenlemex.Common.Server.Component
                         udpState.UDPReceiveThread = new Thread(ProcessUDPReceive);
                         udpState.UDPReceiveThread.Start(udpState);
 
-                        _uDPReceiveThreads.Add(udpState.PortNumber, udpState);
+                        _udpReceiveThreads.Add(udpState.PortNumber, udpState);
 
                         Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Listening on UDP Port Number: {0}", portNumber));
                     }
@@ -562,7 +562,7 @@ namespace Fenlemex.Common.Server.Component
             }
             finally
             {
-                if (lockTaken) Monitor.Exit(_uDPReceiveThreads);
+                if (lockTaken) Monitor.Exit(_udpReceiveThreads);
             }
         }
 
@@ -573,8 +573,8 @@ namespace Fenlemex.Common.Server.Component
                 UDPState udpState = (UDPState)threadParams;
 
                 ConcurrentQueue<Byte[]> queue = new ConcurrentQueue<Byte[]>();
-                _processProcessRxBytesQueueThread = new Thread(ProcessRxBytesQueue);
-                _processProcessRxBytesQueueThread.Start(queue);
+                _processRxBytesQueueThread = new Thread(ProcessRxBytesQueue);
+                _processRxBytesQueueThread.Start(queue);
 
                 while (!_shutDown)
                 {
@@ -582,12 +582,12 @@ namespace Fenlemex.Common.Server.Component
                     Byte[] rxBytes = udpState.UdpClient.Receive(ref sourceIP);
                     udpState.IPEndPoint = sourceIP;
 
-                    lock (_uDPReceiveThreads)
+                    lock (_udpReceiveThreads)
                     {
                         // A listener closed meanwhile is not put back.
                         if (udpState.UdpClient != null)
                         {
-                            _uDPReceiveThreads[udpState.PortNumber] = udpState;
+                            _udpReceiveThreads[udpState.PortNumber] = udpState;
                         }
                     }
 
@@ -1051,11 +1051,11 @@ namespace Fenlemex.Common.Server.Component
             }
         }
 
-        private void UpdateCCureFenlemexTagPropertyStatus(ObjectKey objectKey, FenlemexButtonState buttonState, string lastLocationID, string LastLocationName, ObjectIdentifier primaryObjectIdentifier, string primaryObjectName, string fenlemexDetectedBy)
+        private void UpdateCCureFenlemexTagPropertyStatus(ObjectKey objectKey, FenlemexButtonState buttonState, string lastLocationID, string lastLocationName, ObjectIdentifier primaryObjectIdentifier, string primaryObjectName, string fenlemexDetectedBy)
         {
             try
             {
-                UpdateObject(objectKey, new string[] { "ButtonState", "LastLocationID", "LastLocationName" }, new object[] { buttonState, lastLocationID, LastLocationName });
+                UpdateObject(objectKey, new string[] { "ButtonState", "LastLocationID", "LastLocationName" }, new object[] { buttonState, lastLocationID, lastLocationName });
 
                 if (buttonState != FenlemexButtonState.None)
                 {
@@ -1169,7 +1169,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso.ObjectKey == objectKey);
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso.ObjectKey == objectKey);
                         if (results.Count() > 0)
                         {
                             return results.First();
@@ -1202,7 +1202,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
                         if (results.Count() > 0)
                         {
                             return new CoreDSO(results.First());
@@ -1236,7 +1236,7 @@ namespace Fenlemex.Common.Server.Component
 
                     if (_objectCacheDictionary.ContainsKey(type))
                     {
-                        var results = _objectCacheDictionary[type].Values.Cast<DataServiceObject>().Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
+                        var results = _objectCacheDictionary[type].Values.Where(dso => dso[propertyName] != null && dso[propertyName].Equals(propertyValue));
                         if (results.Count() > 0)
                         {
                             return results.First();
@@ -1352,20 +1352,20 @@ namespace Fenlemex.Common.Server.Component
             try
             {
                 DataServiceObject dsObject = GetDSOFromCacheByObjectKey(objectKey);
-                List<PropertyChangedEventArgs> p = new List<PropertyChangedEventArgs>();
+                List<PropertyChangedEventArgs> changedProperties = new List<PropertyChangedEventArgs>();
 
                 int i = 0;
 
                 foreach (string property in properties)
                 {
-                    p.Add(new PropertyChangedEventArgs(property, dsObject[property], values[i]));
+                    changedProperties.Add(new PropertyChangedEventArgs(property, dsObject[property], values[i]));
                     dsObject[property] = values[i];
                     i++;
                 }
 
                 WriteDSOToCache(dsObject);
 
-                response = ClientServerConnection.Instance.Notify(dsObject, new ObjectChangedEventArgs(objectKey.ClassType, Guid.NewGuid(), "", p.ToArray()), false, NotificationType.NotifyAll);
+                response = ClientServerConnection.Instance.Notify(dsObject, new ObjectChangedEventArgs(objectKey.ClassType, Guid.NewGuid(), "", changedProperties.ToArray()), false, NotificationType.NotifyAll);
             }
             catch (Exception e)
             {
@@ -1390,7 +1390,7 @@ namespace Fenlemex.Common.Server.Component
                             try
                             {
                                 Monitor.Enter(_messageDictionary, ref lockTaken);
-                                var oldestFirst = _messageDictionary.Cast<KeyValuePair<string, ELCFeedback>>()
+                                var oldestFirst = _messageDictionary
                                     .Where(message => message.Value != null && (DateTime.Now.ToUniversalTime() - message.Value.DateTime).TotalSeconds > _dupMesFilTime)
                                     .OrderBy(message => message.Value.DateTime);
 
@@ -1434,17 +1434,17 @@ namespace Fenlemex.Common.Server.Component
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectChangedEventArgs), CCureFenlemexTagObjectChanged);
                 ClientServerConnection.Instance.UnregisterClientCallback(typeof(ObjectDeletedEventArgs), CCureFenlemexObjectCreateDelete);
 
-                lock (_uDPReceiveThreads)
+                lock (_udpReceiveThreads)
                 {
-                    foreach (UDPState udpState in _uDPReceiveThreads.Values)
+                    foreach (UDPState udpState in _udpReceiveThreads.Values)
                     {
                         udpState.Dispose();
                     }
                 }
 
-                if (_uDPReceiveThreads != null)
+                if (_udpReceiveThreads != null)
                 {
-                    _uDPReceiveThreads = null;
+                    _udpReceiveThreads = null;
                 }
                 if (_messageDictionary != null)
                 {
